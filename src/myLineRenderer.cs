@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class myLineRenderer : MonoBehaviour {
+
+void Start () {
+	
+}
+
+void Update () {
+	
+}
+}
