@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using ltLoad;
+using static ltLoad;
 using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 
@@ -1719,11 +1719,9 @@ public class mainMenu : MonoBehaviour
         PlayerPrefs.SetInt("normalMapsData", normalMapsQuality);
         PlayerPrefs.SetInt("hdrData", hdrQuality);
         PlayerPrefs.SetInt("screenResolutionData", screenResolutionIndex);
-        // Here ao and distortEffect are written to the "...Default" keys, while fcLoadSavedData
-        // reads "ssaoData" and "distortEffect". For these two, what is read at the next launch
-        // depends on the setters' writes through fcLoadMenuLocalizationButtons.
-        PlayerPrefs.SetInt("ssaoDataDefault", ao);
-        PlayerPrefs.SetInt("distortEffectDefault", distortEffect);
+        // The "...Default" keys are only read by the default preset, so a preset never writes them.
+        PlayerPrefs.SetInt("ssaoData", ao);
+        PlayerPrefs.SetInt("distortEffect", distortEffect);
         // Reloading the menu text runs fcSetQualityVideoSettings, which applies the chosen preset
         // values to QualitySettings, the screen and the bar texts.
         fcLoadMenuLocalizationButtons();

@@ -29,6 +29,10 @@ public enum GroundType {
 
 
 
+public enum HurtType {
+    Sting
+}
+
 public enum LightningType {
     Direction,
     Strike

@@ -15,6 +15,14 @@ public class normalMapsQuality : MonoBehaviour {
 
 
 		if(normalMaps == 0){
+			fcSetMyShader();
+		}
+	}
+
+	/// <summary>
+	/// Also sent by qualitySettings to every renderer under its parent when normal maps are off.
+	/// </summary>
+	void fcSetMyShader(){
 
 			meshRendererObject = GetComponent<MeshRenderer>();
 			if (meshRendererObject != null) {
@@ -22,10 +30,6 @@ public class normalMapsQuality : MonoBehaviour {
 				meshRendererObject.material.SetTexture("_BumpMap",null);
 				
 			}
-		}
-
-
-		
 	}
 
 	void Update () {

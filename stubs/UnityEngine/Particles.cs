@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine (not Unity's code): particle systems as data. Play/Stop/Emit
+// keep the state; emitted particles stay where scripts put them; nothing is drawn or simulated.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public Vector3 position, velocity;
+            public float lifetime, startLifetime, startSize;
+            public Color32 color;
+        }
+
+        readonly List<Particle> particles = new List<Particle>();
+        public bool loop = true, enableEmission = true, playOnAwake = true;
+        public float duration = 5f, startDelay, startLifetime = 5f, startSize = 1f, startSpeed = 5f;
+        public bool isPlaying { get; private set; }
+        public bool isStopped => !isPlaying;
+        public int particleCount => particles.Count;
+        /// <summary>How many times Simulate ran and the last simulated time (kept for the host).</summary>
+        public int simulateCount { get; private set; }
+        public float simulatedTime { get; private set; }
+
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Clear() => particles.Clear();
+        public void Emit(int count)
+        {
+            for (int i = 0; i < count; i++)
+                particles.Add(new Particle { position = transform.position, lifetime = startLifetime, startLifetime = startLifetime, startSize = startSize, color = Color.white });
+        }
+        public void Simulate(float t, bool withChildren, bool restart)
+        {
+            if (restart) particles.Clear();
+            simulateCount++;
+            simulatedTime = t;
+        }
+        public int GetParticles(Particle[] into)
+        {
+            int n = Math.Min(into.Length, particles.Count);
+            for (int i = 0; i < n; i++) into[i] = particles[i];
+            return n;
+        }
+        public void SetParticles(Particle[] from, int size)
+        {
+            particles.Clear();
+            particles.AddRange(from.Take(size).Where(p => p.lifetime > 0f));
+        }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+        public float lengthScale = 2f;
+    }
+
+    /// <summary>The legacy emitter: a flag that says whether it emits.</summary>
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true;
+    }
+}

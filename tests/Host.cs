@@ -1,0 +1,37 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from an empty world, empty prefs and the build list.</summary>
+public abstract class HostTest
+{
+    protected HostTest()
+    {
+        EngineHost.Reset();
+        Scenes.RegisterBuildList();
+    }
+
+    protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    /// <summary>Clicks a visible button by name, as its onClick would be called.</summary>
+    protected static void Click(string name) =>
+        Object.FindObjectsOfType<Button>().First(b => b.name == name).onClick.Invoke();
+
+    protected static void Load(int scene)
+    {
+        Application.LoadLevel(scene);
+        EngineHost.Step();
+    }
+
+    /// <summary>Steps until the scene is loaded, at most the given frames.</summary>
+    protected static void StepUntilLoaded(int scene, int frames = 200)
+    {
+        for (int i = 0; i < frames && Application.loadedLevel != scene; i++) EngineHost.Step();
+        Assert.Equal(scene, Application.loadedLevel);
+    }
+
+    protected static void NoErrors() => Assert.Empty(EngineHost.Errors);
+}
