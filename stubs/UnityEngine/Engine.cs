@@ -179,7 +179,11 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static int loadedLevel { get; internal set; } = -1;
         public static string loadedLevelName { get; internal set; } = string.Empty;
-        public static bool isPlaying => true;
+        internal static void ResetPaths()
+        {
+            streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            platform = RuntimePlatform.LinuxPlayer;
+        }
 
         public static void LoadLevel(int index) => EngineHost.LoadLevel(index);
         public static void LoadLevel(string name)

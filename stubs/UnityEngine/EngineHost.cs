@@ -43,7 +43,7 @@ namespace UnityEngine
             scenes.Clear(); pendingLevel = -1; pendingAsync = null; fixedAccumulator = 0f;
             Logs.Clear(); QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); PlayerPrefs.Save();
-            Application.loadedLevel = -1; Application.loadedLevelName = string.Empty;
+            Application.loadedLevel = -1; Application.loadedLevelName = string.Empty; Application.ResetPaths();
             Screen.Reset(); QualitySettings.Reset(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             GUI.Reset(); UnityEngine.EventSystems.EventSystem.current = null; UnityEngine.Analytics.Analytics.events.Clear();
             Physics.colliders.Clear(); Physics.bodies.Clear();
