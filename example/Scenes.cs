@@ -12,17 +12,83 @@ public static class Scenes
 {
     public const int Boot = 0, Loading = 1, Menu = 2, FirstLevel = 3, LastLevel = 12;
 
-    /// <summary>Registers every scene; levels get the builder given (or none).</summary>
-    public static void RegisterBuildList(Action<int> buildLevel = null)
+    /// <summary>Registers every scene; a level gets the standard level objects, then what the
+    /// given builder adds under the scene root.</summary>
+    public static void RegisterBuildList(Action<GameObject> buildLevel = null)
     {
         EngineHost.RegisterScene(Boot, "firstStartScreen", BuildBoot);
         EngineHost.RegisterScene(Loading, "loadingScreen", () => BuildLoading());
         EngineHost.RegisterScene(Menu, "mainMenu", () => BuildMainMenu());
         for (int i = FirstLevel; i <= LastLevel; i++)
+            EngineHost.RegisterScene(i, "level" + i, () => BuildLevel(buildLevel));
+    }
+
+    /// <summary>
+    /// What every level holds: the Player (tag "Player", under "playerMain") with its health and
+    /// camera and hand inventory (tag "playerInventory"), the in-game UI (tag "mainControll") and the save system with its points: point0
+    /// where the level starts, point1 and point9 (the level's end) as save triggers.
+    /// </summary>
+    public static GameObject BuildLevel(Action<GameObject> addToLevel = null)
+    {
+        AddEventSystem();
+        AddLocalization();
+        GameObject root = new GameObject("sceneRoot");
+        root.SetActive(false);
+        GameObject playerMain = Child("playerMain", root.transform);
+        playerMain.tag = "playerMain";
+        GameObject player = Child("Player", playerMain.transform);
+        player.tag = "Player";
+        player.AddComponent<CapsuleCollider>();
+        player.AddComponent<playerHealth>();
+        GameObject head = Child("head", player.transform);
+        head.transform.localPosition = new Vector3(0f, 0.8f, 0f);
+        GameObject camera = Child("camera", head.transform);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        GameObject hand = Child("hand", camera.transform);
+        hand.tag = "playerInventory";
+        playerHandInventory inventory = hand.AddComponent<playerHandInventory>();
+        inventory.cameraRoot = camera.transform;
+        EngineHost.Fill(inventory);
+
+        GameObject ui = Child("mainControll", root.transform);
+        ui.tag = "mainControll";
+        mainUIcontroll m = ui.AddComponent<mainUIcontroll>();
+        m.playerHead = head.transform;
+        m.ingameMenuGameObject = Child("ingameMenu", ui.transform, false);
+        m.buttonContinue = MenuButton("Continue", m.ingameMenuGameObject.transform, m.fcMenuPause);
+        m.continueText = m.buttonContinue.GetComponentsInChildren<Text>(true)[0];
+        m.buttonMainMenu = MenuButton("MainMenu", m.ingameMenuGameObject.transform, m.fcGoToMainMenu);
+        m.modalWindow = Child("modalWindow", m.ingameMenuGameObject.transform, false);
+        m.YesButton = MenuButton("Yes", m.modalWindow.transform, m.fcYes, true);
+        m.NoButton = MenuButton("No", m.modalWindow.transform, m.fcNo, true);
+        m.canvasFadeGameObject = Child("fadeCanvas", ui.transform, false);
+        m.fadeImage = Child("fade", m.canvasFadeGameObject.transform).AddComponent<Image>();
+        m.fadeImageRound = Child("fadeRound", m.canvasFadeGameObject.transform).AddComponent<Image>();
+        m.fadeRoundCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+        m.blackColor = Color.black;
+        m.whiteColor = Color.white;
+        m.ingameAudioMixer = new AudioMixer { name = "ingame" };
+        m.pausedSnapshot = new AudioMixerSnapshot { name = "paused", audioMixer = m.ingameAudioMixer };
+        m.unPausedSnapshot = new AudioMixerSnapshot { name = "unPaused", audioMixer = m.ingameAudioMixer };
+        m.playerDeadCamera = new GameObject("playerDeadCamera");
+        EngineHost.Fill(m);
+
+        mainSaveAndLoad save = Child("saveSystem", root.transform).AddComponent<mainSaveAndLoad>();
+        save.sceneRoot = root;
+        save.pointsToLoad = new Transform[2];
+        foreach (int point in new[] { 0, 1, 9 })
         {
-            int level = i;
-            EngineHost.RegisterScene(level, "level" + level, buildLevel == null ? null : () => buildLevel(level));
+            GameObject p = Child("point" + point, save.transform);
+            p.transform.position = new Vector3(point * 10f, 0f, 0f);
+            if (point < save.pointsToLoad.Length) save.pointsToLoad[point] = p.transform;
+            if (point == 0) continue;
+            p.AddComponent<BoxCollider>().isTrigger = true;
+            p.AddComponent<playerSavePoint>();
         }
+        addToLevel?.Invoke(root);
+        root.SetActive(true);
+        return root;
     }
 
     public static GameObject Child(string name, Transform parent, bool active = true)

@@ -456,7 +456,7 @@ using UnityEngine;
 			else if (ungroundedPos - transform.position.y > 2f)
 			{
 				transform.SendMessage("fcHurtType", HurtType.Sting, SendMessageOptions.DontRequireReceiver);
-				transform.SendMessage("fcStartPlayerDamageOnce", 20, SendMessageOptions.DontRequireReceiver);
+				transform.SendMessage("fcStartPlayerDamageOnce", 20f, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	

@@ -42,9 +42,11 @@ public class mainSaveAndLoad : MonoBehaviour{
 		continuePlay = PlayerPrefs.GetInt("continuePlayData",0);
 	}
 
-	// Use this for initialization
+	/// <summary>
+	/// Every level starts from its saved point: the savers get their state back before play.
+	/// </summary>
 	void Start () {
-
+		fcMainLoad();
 	}
 	
 	// Update is called once per frame
@@ -108,12 +110,12 @@ public class mainSaveAndLoad : MonoBehaviour{
 
 
 		if(Application.loadedLevel==6 && selectedPointIndex==1){
+			levelToLoad=3;
 			unlockedSavedGames[7]=1;
 			PlayerPrefsX.SetIntArray("savedgameArrayData",unlockedSavedGames);
 		}
 		
 		if(Application.loadedLevel==6 && selectedPointIndex==9){
-			levelToLoad=3;
 			unlockedSavedGames[8]=1;
 			PlayerPrefsX.SetIntArray("savedgameArrayData",unlockedSavedGames);
 			levelToLoad=4;

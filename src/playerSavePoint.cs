@@ -15,6 +15,15 @@ public class playerSavePoint : MonoBehaviour {
 		Gizmos.DrawIcon(transform.position + new Vector3(0.0f, 0.5f, 0.0f), "save.png", false);
 	}
 
+	/// <summary>
+	/// The Player walking in saves the game at this point; the point's name ends in its digit.
+	/// </summary>
+	void OnTriggerEnter (Collider other) {
+		if (other.CompareTag ("Player")) {
+			FindObjectOfType<mainSaveAndLoad> ().SendMessage ("fcMainSave", gameObject);
+		}
+	}
+
 	// Update is called once per frame
 	void Update () {
 	

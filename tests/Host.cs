@@ -35,3 +35,10 @@ public abstract class HostTest
 
     protected static void NoErrors() => Assert.Empty(EngineHost.Errors);
 }
+
+/// <summary>Stands where a scene puts the target of an event, and counts what arrives.</summary>
+public class EventSpy : MonoBehaviour
+{
+    public int count;
+    void fcExucuteFunctions() => count++;
+}

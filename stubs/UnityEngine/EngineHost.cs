@@ -422,7 +422,7 @@ namespace UnityEngine
                 if (t == typeof(GameObject)) v = new GameObject(f.Name);
                 else if (t == typeof(Transform)) v = new GameObject(f.Name).transform;
                 else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && IsStandIn(t)) v = new GameObject(f.Name).AddComponent(t);
-                else if (typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                else if (typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
                 {
                     Object asset = (Object)Activator.CreateInstance(t, true);
                     asset.name = f.Name;
