@@ -46,7 +46,10 @@ public static class Program
         EngineHost.Step();
         Show("  " + loading.loadingText.text + " " + loading.localTimeText.text + ", " + loading.starDateText.text);
         for (int i = 0; i < 10 && Application.loadedLevel < Scenes.FirstLevel; i++) EngineHost.Step();
-        Show("Scene " + Application.loadedLevel + ": " + Application.loadedLevelName);
+        EngineHost.Run(3f);
+        mainUIcontroll ui = UnityEngine.Object.FindObjectOfType<mainUIcontroll>();
+        Show("Scene " + Application.loadedLevel + ": " + Application.loadedLevelName + " -" + ui.gamePartSection.text +
+            ", player at " + GameObject.FindWithTag("playerMain").transform.position + ", cursor " + Cursor.lockState);
 
         EngineHost.End();
         foreach (string error in EngineHost.Errors) Show(error);

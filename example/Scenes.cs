@@ -11,6 +11,8 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const int Boot = 0, Loading = 1, Menu = 2, FirstLevel = 3, LastLevel = 12;
+    /// <summary>The Player's layer, left out of the use ray and the head-room casts.</summary>
+    public const int PlayerLayer = 8;
 
     /// <summary>Registers every scene; a level gets the standard level objects, then what the
     /// given builder adds under the scene root.</summary>
@@ -24,8 +26,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// What every level holds: the Player (tag "Player", under "playerMain") with its health and
-    /// camera and hand inventory (tag "playerInventory"), the in-game UI (tag "mainControll") and the save system with its points: point0
+    /// What every level holds: a floor; the Player (tag "Player", under "playerMain") with its
+    /// controller, health, camera and hand inventory (tag "playerInventory"), the in-game UI (tag "mainControll") and the save system with its points: point0
     /// where the level starts, point1 and point9 (the level's end) as save triggers.
     /// </summary>
     public static GameObject BuildLevel(Action<GameObject> addToLevel = null)
@@ -36,19 +38,30 @@ public static class Scenes
         root.SetActive(false);
         GameObject playerMain = Child("playerMain", root.transform);
         playerMain.tag = "playerMain";
+        GameObject floor = Child("floor", root.transform);
+        floor.tag = "Obstacles";
+        floor.transform.position = new Vector3(0f, -0.5f, 0f);
+        floor.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
         GameObject player = Child("Player", playerMain.transform);
         player.tag = "Player";
-        player.AddComponent<CapsuleCollider>();
+        player.layer = PlayerLayer;
+        player.transform.localPosition = new Vector3(0f, 1f, 0f);
+        player.AddComponent<CapsuleCollider>().radius = 0.05f;
         player.AddComponent<playerHealth>();
         GameObject head = Child("head", player.transform);
         head.transform.localPosition = new Vector3(0f, 0.8f, 0f);
         GameObject camera = Child("camera", head.transform);
         camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        RigidbodyFirstPersonController controller = player.AddComponent<RigidbodyFirstPersonController>();
+        controller.cam = camera.AddComponent<Camera>();
+        controller.cameraParent = head.transform;
+        controller.canJumpLayers = ~(1 << PlayerLayer);
+        player.GetComponent<Rigidbody>().mass = 10f;
         GameObject hand = Child("hand", camera.transform);
         hand.tag = "playerInventory";
         playerHandInventory inventory = hand.AddComponent<playerHandInventory>();
         inventory.cameraRoot = camera.transform;
+        inventory.layerMaskAction = ~(1 << PlayerLayer);
         EngineHost.Fill(inventory);
 
         GameObject ui = Child("mainControll", root.transform);

@@ -39,11 +39,12 @@ public class DisablePlayerSleep : MonoBehaviour
 	}
 
     /// <summary>
-    /// Only the long mode needs undoing on exit, to keep the player's counter balanced.
+    /// Only the long mode needs undoing on exit, to keep the player's counter balanced; when the
+    /// short disable won on enter, there is nothing to undo.
     /// </summary>
     void TriggerExit(Transform other)
     {
-		if (disableSleepLong)
+		if (disableSleepLong && !disabelPlayerSleep)
         {
 			if (other.tag == "Player")
 			{

@@ -34,7 +34,7 @@ public class TriggerColliderAddForce : MonoBehaviour {
         //PUSH OBJECT WITH RIGIDBODY
 		for(int i = 0; i < rigs.triggerObjects.Length; i++) {
             Vector3 pushDirection = getPushDirection(rigs.triggerObjects[i]);
-            objectToPick objectPick = rigs.GetComponent<objectToPick>();
+            objectToPick objectPick = rigs.triggerObjects[i].GetComponent<objectToPick>();
 
             if (rigs.triggerObjects[i].GetComponent<Rigidbody>())
             {

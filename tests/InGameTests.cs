@@ -153,7 +153,7 @@ public class InGameTests : HostTest
     {
         Scenes.RegisterBuildList(AddSwitchers);
         StartLevel(5);
-        Assert.Equal(Vector3.zero, Player.transform.position);
+        Assert.Equal(Vector3.zero, Player.transform.parent.position);
         Find<SwitchersMultiple>().switcherOn(1);
         Find<SwitchersMultiple>().switcherOn(2);
         Enter("point1");

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (not Unity's code): plain physics. Casts test rays against the
 // shapes of enabled colliders with layer masks; a non-kinematic Rigidbody integrates its velocity
-// in FixedUpdate. There is no collision response: the host delivers trigger and collision
-// messages with SendMessage, as the physics engine would.
+// in FixedUpdate and rests on top of static solid colliders; there is no other collision
+// response: the host delivers trigger and collision messages with SendMessage, as the physics
+// engine would.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -165,6 +166,8 @@ namespace UnityEngine
             velocity *= Math.Max(0f, 1f - drag * dt);
             angularVelocity *= Math.Max(0f, 1f - angularDrag * dt);
             transform.position += velocity * dt;
+            Collider own = gameObject.GetComponent<Collider>();
+            if (own != null && own.enabled && !own.isTrigger) Physics.RestOnGround(this, own);
             float w = angularVelocity.magnitude;
             if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
         }
@@ -179,6 +182,23 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         internal static void Simulate(float dt) { foreach (Rigidbody b in bodies.ToArray()) b.Integrate(dt); }
+
+        /// <summary>The one response there is: a body that sinks into the top of a static solid
+        /// collider is lifted onto it and stops falling.</summary>
+        internal static void RestOnGround(Rigidbody body, Collider own)
+        {
+            Bounds b = own.bounds;
+            foreach (Collider c in colliders)
+            {
+                if (c == own || !c.enabled || c.isTrigger || c.destroyed || !c.gameObject.activeInHierarchy || c.attachedRigidbody != null || IsIgnored(own, c)) continue;
+                Bounds g = c.bounds;
+                if (b.min.x >= g.max.x || b.max.x <= g.min.x || b.min.z >= g.max.z || b.max.z <= g.min.z) continue;
+                if (g.max.y <= b.min.y || g.max.y >= b.center.y) continue;
+                body.transform.position += new Vector3(0f, g.max.y - b.min.y, 0f);
+                if (body.velocity.y < 0f) body.velocity = new Vector3(body.velocity.x, 0f, body.velocity.z);
+                b = own.bounds;
+            }
+        }
 
         public static void IgnoreCollision(Collider a, Collider b) => IgnoreCollision(a, b, true);
         public static void IgnoreCollision(Collider a, Collider b, bool ignore)
