@@ -13,6 +13,8 @@ public static class Scenes
     public const int Boot = 0, Loading = 1, Menu = 2, FirstLevel = 3, LastLevel = 12;
     /// <summary>The Player's layer, left out of the use ray and the head-room casts.</summary>
     public const int PlayerLayer = 8;
+    /// <summary>What the use ray and the line of sight see: all but the Player and "Ignore Raycast" (2), where trigger volumes sit.</summary>
+    public const int IgnoreRaycastLayer = 2, ActionLayers = ~(1 << PlayerLayer | 1 << IgnoreRaycastLayer);
 
     /// <summary>Registers every scene; a level gets the standard level objects, then what the
     /// given builder adds under the scene root.</summary>
@@ -61,7 +63,9 @@ public static class Scenes
         hand.tag = "playerInventory";
         playerHandInventory inventory = hand.AddComponent<playerHandInventory>();
         inventory.cameraRoot = camera.transform;
-        inventory.layerMaskAction = ~(1 << PlayerLayer);
+        inventory.inventoryPoint = Child("inventoryPoint", hand.transform).transform;
+        inventory.inventoryPoint.localPosition = new Vector3(0.25f, -0.25f, 0.5f);
+        inventory.layerMaskAction = ActionLayers;
         EngineHost.Fill(inventory);
 
         GameObject ui = Child("mainControll", root.transform);
@@ -97,6 +101,7 @@ public static class Scenes
             if (point < save.pointsToLoad.Length) save.pointsToLoad[point] = p.transform;
             if (point == 0) continue;
             p.AddComponent<BoxCollider>().isTrigger = true;
+            p.layer = IgnoreRaycastLayer;
             p.AddComponent<playerSavePoint>();
         }
         addToLevel?.Invoke(root);

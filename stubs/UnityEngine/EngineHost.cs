@@ -411,7 +411,8 @@ namespace UnityEngine
         // ---- Scene wiring ----------------------------------------------------------------------
 
         /// <summary>Fills the component's unset GameObject, Transform, Component and asset
-        /// references with blank placeholder objects, as a loaded scene would have them set.</summary>
+        /// references with blank placeholder objects, as a loaded scene would have them set; a
+        /// placeholder collider is disabled, so it stands in no one's way.</summary>
         public static T Fill<T>(T component) where T : Component
         {
             foreach (FieldInfo f in Fields(component.GetType(), typeof(MonoBehaviour)).Where(IsSerialized))
@@ -428,6 +429,7 @@ namespace UnityEngine
                     asset.name = f.Name;
                     v = asset;
                 }
+                if (v is Collider placeholder) placeholder.enabled = false;
                 if (v != null) f.SetValue(component, v);
             }
             return component;

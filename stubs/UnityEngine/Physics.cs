@@ -161,15 +161,21 @@ namespace UnityEngine
 
         internal void Integrate(float dt)
         {
-            if (isKinematic || sleeping || !gameObject.activeInHierarchy) return;
-            if (useGravity) velocity += Physics.gravity * dt;
-            velocity *= Math.Max(0f, 1f - drag * dt);
-            angularVelocity *= Math.Max(0f, 1f - angularDrag * dt);
-            transform.position += velocity * dt;
+            if (isKinematic || !gameObject.activeInHierarchy) return;
             Collider own = gameObject.GetComponent<Collider>();
-            if (own != null && own.enabled && !own.isTrigger) Physics.RestOnGround(this, own);
-            float w = angularVelocity.magnitude;
-            if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
+            bool solid = own != null && own.enabled && !own.isTrigger;
+            float bottomBefore = solid ? own.bounds.min.y : 0f;
+            if (!sleeping)
+            {
+                if (useGravity) velocity += Physics.gravity * dt;
+                velocity *= Math.Max(0f, 1f - drag * dt);
+                angularVelocity *= Math.Max(0f, 1f - angularDrag * dt);
+                transform.position += velocity * dt;
+                float w = angularVelocity.magnitude;
+                if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity / w) * transform.rotation;
+            }
+            // A sleeping body wakes once nothing holds it up any more.
+            if (solid && !Physics.RestOnGround(this, own, bottomBefore)) sleeping = false;
         }
     }
 
@@ -184,20 +190,25 @@ namespace UnityEngine
         internal static void Simulate(float dt) { foreach (Rigidbody b in bodies.ToArray()) b.Integrate(dt); }
 
         /// <summary>The one response there is: a body that sinks into the top of a static solid
-        /// collider is lifted onto it and stops falling.</summary>
-        internal static void RestOnGround(Rigidbody body, Collider own)
+        /// collider (or passes through it in this step) is lifted onto it and stops falling. Returns
+        /// whether anything holds it up.</summary>
+        internal static bool RestOnGround(Rigidbody body, Collider own, float bottomBefore)
         {
             Bounds b = own.bounds;
+            bool held = false;
             foreach (Collider c in colliders)
             {
                 if (c == own || !c.enabled || c.isTrigger || c.destroyed || !c.gameObject.activeInHierarchy || c.attachedRigidbody != null || IsIgnored(own, c)) continue;
                 Bounds g = c.bounds;
                 if (b.min.x >= g.max.x || b.max.x <= g.min.x || b.min.z >= g.max.z || b.max.z <= g.min.z) continue;
-                if (g.max.y <= b.min.y || g.max.y >= b.center.y) continue;
+                if (g.max.y < b.min.y - 0.01f || (g.max.y >= b.center.y && g.max.y > bottomBefore + 0.01f)) continue;
+                held = true;
+                if (g.max.y <= b.min.y) continue;
                 body.transform.position += new Vector3(0f, g.max.y - b.min.y, 0f);
                 if (body.velocity.y < 0f) body.velocity = new Vector3(body.velocity.x, 0f, body.velocity.z);
                 b = own.bounds;
             }
+            return held;
         }
 
         public static void IgnoreCollision(Collider a, Collider b) => IgnoreCollision(a, b, true);
