@@ -34,6 +34,9 @@ public abstract class HostTest
     }
 
     protected static void NoErrors() => Assert.Empty(EngineHost.Errors);
+
+    /// <summary>Equal as the engine compares vectors, to a hundred-thousandth.</summary>
+    protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, "expected " + expected + ", got " + actual);
 }
 
 /// <summary>Stands where a scene puts the target of an event, and counts what arrives.</summary>

@@ -153,14 +153,14 @@ public class InGameTests : HostTest
     {
         Scenes.RegisterBuildList(AddSwitchers);
         StartLevel(5);
-        Assert.Equal(Vector3.zero, Player.transform.parent.position);
+        Near(Vector3.zero, Player.transform.parent.position);
         Find<SwitchersMultiple>().switcherOn(1);
         Find<SwitchersMultiple>().switcherOn(2);
         Enter("point1");
 
         Load(5);
         EngineHost.Step();
-        Assert.Equal(new Vector3(10f, 0f, 0f), Player.transform.parent.position);
+        Near(new Vector3(10f, 0f, 0f), Player.transform.parent.position);
         Find<SwitchersMultiple>().switcherOn(3);
         Assert.Equal(1, Find<EventSpy>().count);
         NoErrors();

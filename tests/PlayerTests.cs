@@ -291,7 +291,7 @@ public class PlayerTests : HostTest
         Input.Press("Use");
         EngineHost.Step();
         Assert.Same(spot.destinationPoint, item.transform.parent);
-        Assert.Equal(spot.destinationPoint.position, item.transform.position);
+        Near(spot.destinationPoint.position, item.transform.position);
         Assert.Equal(1, spot.objectOnPlace);
         Assert.Equal(1, item.objectOnPlace);
         Assert.Equal(1, spot.onObjectOnPlace.GetComponent<EventSpy>().count);

@@ -46,7 +46,7 @@ namespace UnityEngine
             Application.loadedLevel = -1; Application.loadedLevelName = string.Empty; Application.ResetPaths();
             Screen.Reset(); QualitySettings.Reset(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             GUI.Reset(); UnityEngine.EventSystems.EventSystem.current = null; UnityEngine.Analytics.Analytics.events.Clear();
-            Physics.colliders.Clear(); Physics.bodies.Clear();
+            Physics.colliders.Clear(); Physics.bodies.Clear(); Physics.ignored.Clear(); ParticleSystem.all.Clear();
         }
 
         /// <summary>Adds a scene to the build list; the builder makes its objects when it loads.</summary>
@@ -85,6 +85,7 @@ namespace UnityEngine
                 }
             }
             Phase("Update");
+            ParticleSystem.Age(Time.deltaTime);
             RunInvokes();
             RunCoroutines(Coroutine.Kind.NextFrame);
             Phase("LateUpdate");

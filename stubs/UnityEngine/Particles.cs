@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): particle systems as data. Play/Stop/Emit
-// keep the state; emitted particles stay where scripts put them; nothing is drawn or simulated.
+// keep the state; emitted particles move by their velocity and die when their lifetime runs out;
+// nothing is drawn, and nothing is emitted but by Emit.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,25 @@ namespace UnityEngine
             public Color32 color;
         }
 
+        internal static readonly List<ParticleSystem> all = new List<ParticleSystem>();
         readonly List<Particle> particles = new List<Particle>();
+        internal override void OnAdded() => all.Add(this);
+
+        internal static void Age(float dt)
+        {
+            all.RemoveAll(p => p.destroyed);
+            foreach (ParticleSystem ps in all)
+            {
+                for (int i = 0; i < ps.particles.Count; i++)
+                {
+                    Particle p = ps.particles[i];
+                    p.lifetime -= dt;
+                    p.position += p.velocity * dt;
+                    ps.particles[i] = p;
+                }
+                ps.particles.RemoveAll(p => p.lifetime <= 0f);
+            }
+        }
         public bool loop = true, enableEmission = true, playOnAwake = true;
         public float duration = 5f, startDelay, startLifetime = 5f, startSize = 1f, startSpeed = 5f;
         public bool isPlaying { get; private set; }

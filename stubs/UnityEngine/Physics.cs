@@ -183,7 +183,7 @@ namespace UnityEngine
     {
         internal static readonly List<Collider> colliders = new List<Collider>();
         internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
-        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+        internal static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
