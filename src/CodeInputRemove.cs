@@ -66,12 +66,16 @@ public class CodeInputRemove : MonoBehaviour
 	}
 
 
+	/// <summary>
+	/// A wrong code empties the slot and flashes it red.
+	/// </summary>
 	public void removeBtnError()
 	{
 		if (isDone)
 		{
 			return;
 		}
+		setBtnClear();
 		StartCoroutine(uiError());
 	}
 

@@ -67,8 +67,8 @@ public class DeviceControll : MonoBehaviour
     void applyStartValue()
     {
 
-        updatePanelGUI();
         loadLocalizationText();
+        updatePanelGUI();
     }
 
     public void btnDeviceControll()
@@ -335,8 +335,8 @@ public class DeviceControll : MonoBehaviour
         isDevicePaused = intToBool(PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "paused", boolToInt(isDevicePaused)));
         isDeviceMissing = intToBool(PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "missing", boolToInt(isDeviceMissing)));
 
-        // applyStartValue reruns the status logic and then overwrites the placeholder texts with
-        // localized ones.
+        // applyStartValue replaces the placeholder texts with localized ones and then reruns the
+        // status logic, which shows them.
         applyStartValue();
     }
 

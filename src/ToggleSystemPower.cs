@@ -201,15 +201,23 @@ public class ToggleSystemPower : MonoBehaviour {
 		}
 	}
 	//__________________________________________________________________________ SAVE AND LOAD_______
+	/// <summary>
+	/// Each tile gets back its saved grid place, and the grid is laid out again to match, so
+	/// energy flows along the tiles as they stand.
+	/// </summary>
 	public void fcLoadGame (string _point)
 	{
+		System.Collections.Generic.List<ToggleSystemBtn> loaded = new System.Collections.Generic.List<ToggleSystemBtn> ();
 		for (int i = 0; i < btns.Length; i++) 
 		{
 			for (int k = 0; k < btns[i].btns.Length; k++) 
 			{
 				if (btns[i].btns[k]) btns[i].btns[k].fcLoadGameChild (_point);
+				if (btns[i].btns[k]) loaded.Add (btns[i].btns[k]);
+				btns[i].btns[k] = null;
 			}
 		}
+		foreach (ToggleSystemBtn btn in loaded) btns[btn.getBtnIDV ()].btns[btn.getBtnIDH ()] = btn;
 		fcCheckAll ();
 	}
 	public void fcSaveGame (string _point)

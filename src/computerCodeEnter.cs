@@ -745,7 +745,7 @@ public class computerCodeEnter : MonoBehaviour{
 			}
 			// The loop restarts through Invoke, so cancelling that invoke plus the doorState check
 			// in the coroutine ends it after the current cycle.
-			CancelInvoke("fcCrazyDoorsMoving");
+			CancelInvoke("fcCallCrazyDoorsMoving");
 		}
 	}
 	

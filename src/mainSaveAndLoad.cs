@@ -43,9 +43,11 @@ public class mainSaveAndLoad : MonoBehaviour{
 	}
 
 	/// <summary>
-	/// Every level starts from its saved point: the savers get their state back before play.
+	/// Every level starts from its saved point: at the end of the first frame, once every saver
+	/// has run its Start, they all get their state back.
 	/// </summary>
-	void Start () {
+	IEnumerator Start () {
+		yield return new WaitForEndOfFrame();
 		fcMainLoad();
 	}
 	

@@ -294,14 +294,22 @@ namespace UnityEngine
             t != typeof(string) && !t.IsArray && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null;
 
         /// <summary>Leaves a script's fields as the engine's loader does: arrays, lists and strings
-        /// empty rather than null, and serializable classes instantiated.</summary>
+        /// empty rather than null, and serializable classes (also as array elements) instantiated.</summary>
         internal static void SerializedDefaults(object target, int depth)
         {
             if (depth > 6 || (depth == 0 && IsStandIn(target.GetType()))) return;
             foreach (FieldInfo f in Fields(target.GetType(), typeof(MonoBehaviour)).Where(IsSerialized))
             {
-                if (f.GetValue(target) != null) continue;
                 Type t = f.FieldType;
+                if (f.GetValue(target) is Array items && IsSerializableClass(t.GetElementType()))
+                    for (int i = 0; i < items.Length; i++)
+                        if (items.GetValue(i) == null)
+                        {
+                            object e = Activator.CreateInstance(t.GetElementType(), true);
+                            items.SetValue(e, i);
+                            SerializedDefaults(e, depth + 1);
+                        }
+                if (f.GetValue(target) != null) continue;
                 if (t == typeof(string)) f.SetValue(target, string.Empty);
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));

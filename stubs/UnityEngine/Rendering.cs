@@ -196,7 +196,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
-        public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState { name = name };
+        public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState { name = name, length = clip != null && clip.name == name ? clip.length : 0f };
         public bool isPlaying => states.Values.Any(s => s.enabled);
         public bool Play() => Play(clip != null ? clip.name : "default");
         public bool Play(string name) { AnimationState s = this[name]; s.enabled = true; s.time = 0f; s.normalizedTime = 0f; return true; }
