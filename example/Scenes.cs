@@ -88,7 +88,7 @@ public static class Scenes
         m.ingameAudioMixer = new AudioMixer { name = "ingame" };
         m.pausedSnapshot = new AudioMixerSnapshot { name = "paused", audioMixer = m.ingameAudioMixer };
         m.unPausedSnapshot = new AudioMixerSnapshot { name = "unPaused", audioMixer = m.ingameAudioMixer };
-        m.playerDeadCamera = new GameObject("playerDeadCamera");
+        m.playerDeadCamera = EngineHost.Prefab("playerDeadCamera");
         EngineHost.Fill(m);
 
         mainSaveAndLoad save = Child("saveSystem", root.transform).AddComponent<mainSaveAndLoad>();

@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         internal static readonly HashSet<GameObject> suspended = new HashSet<GameObject>();
+        static readonly HashSet<GameObject> prefabs = new HashSet<GameObject>();
         static readonly SortedDictionary<int, (string name, Action build)> scenes = new SortedDictionary<int, (string, Action)>();
         internal static int pendingLevel = -1;
         internal static AsyncOperation pendingAsync;
@@ -39,7 +40,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) { go.destroyed = true; go.transform.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); suspended.Clear();
+            objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); suspended.Clear(); prefabs.Clear();
             scenes.Clear(); pendingLevel = -1; pendingAsync = null; fixedAccumulator = 0f;
             Logs.Clear(); QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); PlayerPrefs.Save();
@@ -47,6 +48,16 @@ namespace UnityEngine
             Screen.Reset(); QualitySettings.Reset(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
             GUI.Reset(); UnityEngine.EventSystems.EventSystem.current = null; UnityEngine.Analytics.Analytics.events.Clear();
             Physics.colliders.Clear(); Physics.bodies.Clear(); Physics.ignored.Clear(); ParticleSystem.all.Clear();
+        }
+
+        /// <summary>A new object standing for a prefab asset: it stays inactive in the scene, and
+        /// its clones come out active, as Instantiate makes them from an asset.</summary>
+        public static GameObject Prefab(string name)
+        {
+            GameObject prefab = new GameObject(name);
+            prefab.activeSelfField = false;
+            prefabs.Add(prefab);
+            return prefab;
         }
 
         /// <summary>Adds a scene to the build list; the builder makes its objects when it loads.</summary>
@@ -332,6 +343,7 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
             copy.name = source.name + "(Clone)";
+            if (prefabs.Contains(source)) copy.activeSelfField = true;
             if (parent != null) copy.transform.SetParent(parent, worldStays);
             if (placed) { copy.transform.position = position; copy.transform.rotation = rotation; }
             else if (parent == null) { copy.transform.position = source.transform.position; copy.transform.rotation = source.transform.rotation; }
