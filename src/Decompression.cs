@@ -339,8 +339,9 @@ public class Decompression : MonoBehaviour {
 		u = 0;
 		for (int i = 0; i < pointDistance.Length; i++) {
 			// Adds segment lengths until they pass particleD; it returns the index of the point
-			// after the segment holding the particle, or pointDistance.Length past the end.
-			if (particleD > u) {
+			// after the segment holding the particle, or pointDistance.Length past the end. A
+			// particle at or behind the first point counts in the first segment.
+			if (particleD > u || i == 0) {
 				
 				// u is left as the running sum and getSidePoint reads it, so getNextPointID must
 				// run first with the same particleD.
@@ -365,7 +366,6 @@ public class Decompression : MonoBehaviour {
 		int i = nextPointID;
 		
 		int key1 = i - 1;
-		// nextPointID 0, returned when particleD is 0 or less, indexes -1 here.
 		float keyW = pointDistance [i - 1];
 		float b = u - keyW;
 		// Fraction along the current segment: with u 10, a segment of 4 and particleD 7, b is 6

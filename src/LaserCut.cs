@@ -271,7 +271,9 @@ void FixedUpdate(){
 					line2D.isCircle = true;
 				}				
 									 
-    			for(int i = 0; i < vertexCount+1; i++){  
+				// The extra tip vertex exists only while the cut is unfinished.
+				int uvCount = pos01 < 1 ? vertexCount + 1 : vertexCount;
+    			for(int i = 0; i < uvCount; i++){  
 
 					float segmentCount = 0.25f; 
 					

@@ -35,6 +35,10 @@ public abstract class HostTest
 
     protected static void NoErrors() => Assert.Empty(EngineHost.Errors);
 
+    /// <summary>Sets a serialized private field, as the scene file sets it.</summary>
+    protected static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+
     /// <summary>Equal as the engine compares vectors, to a hundred-thousandth.</summary>
     protected static void Near(Vector3 expected, Vector3 actual) => Assert.True(expected == actual, "expected " + expected + ", got " + actual);
 }
@@ -44,4 +48,12 @@ public class EventSpy : MonoBehaviour
 {
     public int count;
     void fcExucuteFunctions() => count++;
+}
+
+/// <summary>Stands where a laser's target would be, and counts the damage messages.</summary>
+public class DamageSpy : MonoBehaviour
+{
+    public int on, off;
+    void damageOn() => on++;
+    void damageOff() => off++;
 }

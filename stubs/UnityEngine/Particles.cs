@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): particle systems as data. Play/Stop/Emit
-// keep the state; emitted particles move by their velocity and die when their lifetime runs out;
+// keep the state; emitted particles start at the system's origin (positions are local), move by
+// their velocity and die when their lifetime runs out;
 // nothing is drawn, and nothing is emitted but by Emit.
 using System;
 using System.Collections.Generic;
@@ -50,7 +51,7 @@ namespace UnityEngine
         public void Emit(int count)
         {
             for (int i = 0; i < count; i++)
-                particles.Add(new Particle { position = transform.position, lifetime = startLifetime, startLifetime = startLifetime, startSize = startSize, color = Color.white });
+                particles.Add(new Particle { position = Vector3.zero, lifetime = startLifetime, startLifetime = startLifetime, startSize = startSize, color = Color.white });
         }
         public void Simulate(float t, bool withChildren, bool restart)
         {

@@ -88,7 +88,8 @@ namespace UnityEngine
                 tmax = Math.Min(tmax, t2);
             }
             normal = Vector3.zero;
-            if (tmin > tmax || tmin < 0f) return -1f;
+            // A start inside the shape, or on its surface heading out, is not a hit.
+            if (tmin > tmax || tmin < 0f || tmax < 1e-4f) return -1f;
             Vector3 n = Vector3.zero; n[axis] = sign;
             normal = transform.TransformDirection(n).normalized;
             // The distance is measured in world units along the world ray.

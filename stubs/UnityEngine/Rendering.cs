@@ -125,7 +125,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] positions = new Vector3[0];
+        /// <summary>Two points, as a new line renderer has.</summary>
+        public Vector3[] positions = { Vector3.zero, Vector3.forward };
         public float startWidth, endWidth;
         public Color startColor, endColor;
         public bool useWorldSpace = true;
