@@ -121,8 +121,9 @@ public class IntroText : MonoBehaviour {
 				}
 			}
 
+			// Once the last part has handed over to the fade, printing ends.
 			if(stopIntro)
-				yield return null;
+				yield break;
 		}
 	}
 
@@ -134,6 +135,7 @@ public class IntroText : MonoBehaviour {
 	
 	public void stopIntroText () {
 		stopIntro = true;
+		fadeout.intro = this;
 		fadeout.startFadeout();
 	}
 }
