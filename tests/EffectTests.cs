@@ -6,19 +6,7 @@ using Xunit;
 
 public class EffectTests : HostTest
 {
-    static GameObject Root => GameObject.Find("sceneRoot");
-    static GameObject Player => GameObject.FindWithTag("Player");
 
-    static GameObject Child(string name, Transform parent) => Scenes.Child(name, parent);
-    static T Add<T>(string name, Transform parent) where T : Component => Child(name, parent).AddComponent<T>();
-    static EventSpy Spy(string name, Transform parent) => Add<EventSpy>(name, parent);
-
-    static void StartLevel(Action<GameObject> add = null)
-    {
-        Scenes.RegisterBuildList(add);
-        Load(3);
-        EngineHost.Step();
-    }
 
     static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, string tag = "Untagged")
     {
@@ -27,15 +15,6 @@ public class EffectTests : HostTest
         go.AddComponent<BoxCollider>().size = size;
         go.tag = tag;
         return go;
-    }
-
-    static PlayAudio Sound(string name, Transform parent)
-    {
-        GameObject go = Scenes.Child(name, parent, false);
-        PlayAudio sound = go.AddComponent<PlayAudio>();
-        sound.aSources = new[] { Add<AudioSource>("source", go.transform) };
-        go.SetActive(true);
-        return sound;
     }
 
     /// <summary>An effect with one particle system that the scripts start and stop.</summary>

@@ -6,17 +6,6 @@ using Xunit;
 
 public class HelperTests : HostTest
 {
-    static GameObject Player => GameObject.FindWithTag("Player");
-    static GameObject Root => GameObject.Find("sceneRoot");
-    static GameObject Child(string name, Transform parent) => Scenes.Child(name, parent);
-    static T Add<T>(string name, Transform parent) where T : Component => Child(name, parent).AddComponent<T>();
-
-    static void StartLevel(Action<GameObject> add = null)
-    {
-        Scenes.RegisterBuildList(add);
-        Load(3);
-        EngineHost.Step();
-    }
 
     static IntroTextPart Part(Transform parent, string id)
     {
@@ -144,10 +133,10 @@ public class HelperTests : HostTest
         crate.SetActive(true);
         Assert.Same(GameObject.FindWithTag("playerMain").transform, impact.impactAudio[0].transform.parent);
         body.velocity = new Vector3(0f, -0.5f, 0f);
-        crate.SendMessage("OnCollisionEnter", new Collision(Player.GetComponent<Collider>(), Vector3.zero));
+        crate.SendMessage("OnCollisionEnter", new Collision(Player.GetComponent<Collider>()));
         Assert.True(impact.impactAudio[1].isPlaying);
         body.velocity = new Vector3(0f, -100f, 0f);
-        crate.SendMessage("OnCollisionEnter", new Collision(Player.GetComponent<Collider>(), Vector3.zero));
+        crate.SendMessage("OnCollisionEnter", new Collision(Player.GetComponent<Collider>()));
         Assert.True(impact.impactAudio[0].isPlaying);
         NoErrors();
     }

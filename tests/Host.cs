@@ -15,6 +15,31 @@ public abstract class HostTest
     }
 
     protected static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+    protected static GameObject Root => GameObject.Find("sceneRoot");
+    protected static GameObject Player => GameObject.FindWithTag("Player");
+    protected static GameObject Child(string name, Transform parent) => Scenes.Child(name, parent);
+    protected static T Add<T>(string name, Transform parent) where T : Component => Child(name, parent).AddComponent<T>();
+    protected static EventSpy Spy(string name, Transform parent) => Add<EventSpy>(name, parent);
+
+    /// <summary>Level 3 with what the test adds under its root, after its first frame (the
+    /// level's load has run) and the given seconds more.</summary>
+    protected static void StartLevel(System.Action<GameObject> add = null, float seconds = 0f)
+    {
+        Scenes.RegisterBuildList(add);
+        Load(3);
+        EngineHost.Step();
+        if (seconds > 0f) EngineHost.Run(seconds);
+    }
+
+    /// <summary>A sound as the scripts play it: a PlayAudio over one source.</summary>
+    protected static PlayAudio Sound(string name, Transform parent)
+    {
+        GameObject go = Scenes.Child(name, parent, false);
+        PlayAudio sound = go.AddComponent<PlayAudio>();
+        sound.aSources = new[] { Add<AudioSource>("source", go.transform) };
+        go.SetActive(true);
+        return sound;
+    }
 
     /// <summary>Clicks a visible button by name, as its onClick would be called.</summary>
     protected static void Click(string name) =>

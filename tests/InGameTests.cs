@@ -5,7 +5,6 @@ using Xunit;
 
 public class InGameTests : HostTest
 {
-    static GameObject Player => GameObject.FindWithTag("Player");
     static mainUIcontroll Ui => Find<mainUIcontroll>();
 
     /// <summary>Starts a level after a new game and waits out its opening fade.</summary>

@@ -6,8 +6,6 @@ using Xunit;
 
 public class MiniGameTests : HostTest
 {
-    static GameObject Child(string name, Transform parent) => Scenes.Child(name, parent);
-    static T Add<T>(string name, Transform parent) where T : Component => Child(name, parent).AddComponent<T>();
 
     /// <summary>The asteroids table as a level holds it, with its missile and asteroid prefabs.</summary>
     static MiniGameAsteroids Asteroids(Transform parent)
@@ -200,7 +198,7 @@ public class MiniGameTests : HostTest
         foreach (BasketBallPartTrigger p in parts) p.SendMessage("OnTriggerEnter", cube);
         Assert.Equal(2, hoop.score);
 
-        desk.SendMessage("OnCollisionEnter", new Collision(ball, Vector3.zero));
+        desk.SendMessage("OnCollisionEnter", new Collision(ball));
         Through(0, 1, 2);
         Assert.Equal(3, hoop.score);
         EngineHost.Run(0.6f);

@@ -6,29 +6,8 @@ using Xunit;
 
 public class PanelTests : HostTest
 {
-    static GameObject Root => GameObject.Find("sceneRoot");
 
-    /// <summary>Level 3 with what the test adds under its root, started; the level's start runs the load.</summary>
-    static void StartLevel(Action<GameObject> add)
-    {
-        Scenes.RegisterBuildList(add);
-        Load(3);
-        EngineHost.Step();
-    }
-
-    static GameObject Child(string name, Transform parent) => Scenes.Child(name, parent);
-    static T Add<T>(string name, Transform parent) where T : Component => Child(name, parent).AddComponent<T>();
-    static EventSpy Spy(string name, Transform parent) => Add<EventSpy>(name, parent);
     static int Count(Transform spy) => spy.GetComponent<EventSpy>().count;
-
-    static PlayAudio Sound(string name, Transform parent)
-    {
-        GameObject go = Scenes.Child(name, parent, false);
-        PlayAudio sound = go.AddComponent<PlayAudio>();
-        sound.aSources = new[] { Add<AudioSource>("source", go.transform) };
-        go.SetActive(true);
-        return sound;
-    }
 
     // ---- code panel --------------------------------------------------------------------------
 

@@ -6,17 +6,14 @@ using CrouchStatus = RigidbodyFirstPersonController.CrouchStatus;
 
 public class PlayerTests : HostTest
 {
-    static GameObject Player => GameObject.FindWithTag("Player");
     static RigidbodyFirstPersonController Controller => Player.GetComponent<RigidbodyFirstPersonController>();
     static Collider PlayerCollider => Player.GetComponent<Collider>();
     static mainUIcontroll Ui => Find<mainUIcontroll>();
 
     /// <summary>Builds level 3 with what the test adds, and waits until the player stands.</summary>
-    void StartLevel(Action<GameObject> add = null)
+    static void StartStanding(Action<GameObject> add = null)
     {
-        Scenes.RegisterBuildList(add);
-        Load(3);
-        EngineHost.Run(0.5f);
+        StartLevel(add, 0.5f);
         Assert.True(Controller.Grounded);
     }
 
@@ -28,15 +25,18 @@ public class PlayerTests : HostTest
         return go;
     }
 
+    /// <summary>The shortest turn from one angle to another, in degrees.</summary>
+    static float Turn(float from, float to) => ((to - from) % 360f + 540f) % 360f - 180f;
+
     /// <summary>Turns the body and the camera with the mouse until the crosshair is on the target.</summary>
     static void Aim(Vector3 target)
     {
         Transform cam = Controller.cam.transform;
         Vector3 d = target - cam.position;
-        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-        float pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
-        Input.SetAxis("Mouse X", Mathf.DeltaAngle(Player.transform.eulerAngles.y, yaw) / 2f);
-        Input.SetAxis("Mouse Y", -Mathf.DeltaAngle(cam.localEulerAngles.x, pitch) / 2f);
+        float yaw = (float)Math.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+        float pitch = -(float)Math.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
+        Input.SetAxis("Mouse X", Turn(Player.transform.eulerAngles.y, yaw) / 2f);
+        Input.SetAxis("Mouse Y", -Turn(cam.localEulerAngles.x, pitch) / 2f);
         EngineHost.Step();
         Input.SetAxis("Mouse X", 0f);
         Input.SetAxis("Mouse Y", 0f);
@@ -86,7 +86,7 @@ public class PlayerTests : HostTest
     [Fact]
     public void MouseTurnsTheBodyAndCameraAxesWalkJumpNeedsHeadRoomAndCrouchToggles()
     {
-        StartLevel(root => Solid("metal", root.transform, new Vector3(0f, -0.45f, 30f), new Vector3(4f, 1f, 4f)));
+        StartStanding(root => Solid("metal", root.transform, new Vector3(0f, -0.45f, 30f), new Vector3(4f, 1f, 4f)));
         Input.SetAxis("Mouse X", 5f);
         Input.SetAxis("Mouse Y", 100f);
         EngineHost.Step();
@@ -116,7 +116,7 @@ public class PlayerTests : HostTest
         Input.Press("Jump");
         EngineHost.Run(0.1f);
         Assert.Equal(1f, Player.transform.position.y, 2);
-        UnityEngine.Object.DestroyImmediate(ceiling);
+        UnityEngine.Object.Destroy(ceiling);
 
         Input.Press("Crouch");
         EngineHost.Run(0.7f);
@@ -140,7 +140,7 @@ public class PlayerTests : HostTest
     [InlineData(5f, 0f, true)]
     public void AFallOverTwoUnitsHurtsAndOverFourKills(float height, float health, bool dead)
     {
-        StartLevel(root => Solid("ledge", root.transform, new Vector3(0f, height - 0.5f, 10f), new Vector3(2f, 1f, 2f)));
+        StartStanding(root => Solid("ledge", root.transform, new Vector3(0f, height - 0.5f, 10f), new Vector3(2f, 1f, 2f)));
         Player.transform.position = new Vector3(0f, height + 1f, 10f);
         EngineHost.Run(0.3f);
         Assert.True(Controller.Grounded);
@@ -158,7 +158,7 @@ public class PlayerTests : HostTest
     {
         int clicks = 0;
         Vector3 clicked = Vector3.zero;
-        StartLevel(root =>
+        StartStanding(root =>
         {
             GameObject button = Solid("button", root.transform, new Vector3(0f, 1.99f, 3f), new Vector3(0.5f, 0.5f, 0.2f));
             button.AddComponent<Button>().onClick.AddListener(() => clicks++);
@@ -185,7 +185,7 @@ public class PlayerTests : HostTest
     public void NearAnItemItsIconShowsAndUsePutsItInTheHand()
     {
         objectToPick item = null;
-        StartLevel(root => item = Item(root.transform, "ui_locked"));
+        StartStanding(root => item = Item(root.transform, "ui_locked"));
         Assert.False(item.button.activeSelf);
         PickUp(item);
         Transform hand = GameObject.FindWithTag("playerInventory").transform;
@@ -205,7 +205,7 @@ public class PlayerTests : HostTest
     public void TheWheelAndSelectHorizontalChangeTheHeldItemAndTheNames()
     {
         objectToPick first = null, second = null;
-        StartLevel(root => { first = Item(root.transform, "ui_locked"); second = Item(root.transform, "ui_opened", 0.6f); });
+        StartStanding(root => { first = Item(root.transform, "ui_locked"); second = Item(root.transform, "ui_opened", 0.6f); });
         PickUp(first);
         Aim(second.transform.position);
         PickUp(second);
@@ -236,7 +236,7 @@ public class PlayerTests : HostTest
     public void ThrowDropsTheHeldItemWithAForceAndItCanBePickedUpAgain()
     {
         objectToPick item = null;
-        StartLevel(root => item = Item(root.transform, "ui_locked"));
+        StartStanding(root => item = Item(root.transform, "ui_locked"));
         PickUp(item);
         Input.Press("Throw");
         EngineHost.Step();
@@ -266,7 +266,7 @@ public class PlayerTests : HostTest
     {
         objectToPick item = null;
         useObject spot = null;
-        StartLevel(root =>
+        StartStanding(root =>
         {
             item = Item(root.transform, "ui_locked");
             GameObject slot = Scenes.Child("slot", root.transform);

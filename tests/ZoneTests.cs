@@ -6,16 +6,7 @@ using Xunit;
 
 public class ZoneTests : HostTest
 {
-    static GameObject Player => GameObject.FindWithTag("Player");
     static Collider PlayerCollider => Player.GetComponent<Collider>();
-    static GameObject Root => GameObject.Find("sceneRoot");
-
-    static void StartLevel(Action<GameObject> add = null)
-    {
-        Scenes.RegisterBuildList(add);
-        Load(3);
-        EngineHost.Run(0.5f);
-    }
 
     static T Inactive<T>(string name, Transform parent, Action<T> setup) where T : Component
     {
@@ -23,14 +14,6 @@ public class ZoneTests : HostTest
         T c = go.AddComponent<T>();
         setup(c);
         return c;
-    }
-
-    static PlayAudio Sound(Transform parent)
-    {
-        PlayAudio sound = Inactive<PlayAudio>("sound", parent, s => s.aSources = new[] { Scenes.Child("source", s.transform).AddComponent<AudioSource>() });
-        sound.aSources[0].loop = true;
-        sound.gameObject.SetActive(true);
-        return sound;
     }
 
     [Fact]
@@ -126,7 +109,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void APushZoneMovesBodiesAndPickableItemsAwayThenSwitchesItselfOff()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         TriggerColliderAddForce push = PushZone(Root.transform);
         push.gameObject.SetActive(true);
         GameObject area = push.transform.Find("area").gameObject;
@@ -150,7 +133,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void ASleepZoneKeepsThePlayerAwakeOnlyWhileNeeded()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         GameObject zone = Scenes.Child("sleepZone", Root.transform, false);
         Scenes.Child("area", zone.transform).AddComponent<TriggerColliderChild>().reactTags = new[] { "Player" };
         DisablePlayerSleep sleep = zone.AddComponent<DisablePlayerSleep>();
@@ -161,7 +144,7 @@ public class ZoneTests : HostTest
 
         GameObject area = zone.transform.Find("area").gameObject;
         area.SendMessage("OnTriggerEnter", PlayerCollider);
-        body.WakeUp();
+        body.AddForce(Vector3.zero);
         EngineHost.Run(0.5f);
         Assert.False(body.IsSleeping());
         area.SendMessage("OnTriggerExit", PlayerCollider);
@@ -170,7 +153,7 @@ public class ZoneTests : HostTest
 
         sleep.disabelPlayerSleep = false;
         area.SendMessage("OnTriggerEnter", PlayerCollider);
-        body.WakeUp();
+        body.AddForce(Vector3.zero);
         EngineHost.Run(1.5f);
         Assert.False(body.IsSleeping());
         area.SendMessage("OnTriggerExit", PlayerCollider);
@@ -182,7 +165,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void AVelocityCheckZoneHoldsOffTheSettleCheckOfBodiesInside()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         addRigidBodyOnTriggerEnter zone = Scenes.Child("zone", Root.transform).AddComponent<addRigidBodyOnTriggerEnter>();
         Rigidbody crate = Crate("crate", new Vector3(2f, 0.1f, 2f));
         objectToPick pick = crate.gameObject.AddComponent<objectToPick>();
@@ -200,7 +183,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void ALaunchedBodyGetsItsLocalVelocityAndFlies()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         ActiveRigidbody launch = Scenes.Child("box", Root.transform).AddComponent<ActiveRigidbody>();
         launch.transform.position = new Vector3(0f, 3f, 5f);
         launch.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
@@ -215,7 +198,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void AirSuctionPullsEveryParticleToTheVentAndStopsWhenAllAreGone()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         ParticleSystem smoke = Scenes.Child("smoke", Root.transform).AddComponent<ParticleSystem>();
         smoke.startLifetime = 1.5f;
         smoke.Emit(5);
@@ -224,7 +207,7 @@ public class ZoneTests : HostTest
             a.effects = new[] { smoke };
             a.ventPoint = Scenes.Child("vent", a.transform).transform;
             a.ventPoint.position = new Vector3(1f, 0.5f, 0f);
-            a.soundVentilator = Sound(a.transform);
+            a.soundVentilator = Sound("sound", a.transform);
         });
         suction.gameObject.SetActive(true);
         suction.setEnableAirSuction();
@@ -243,7 +226,7 @@ public class ZoneTests : HostTest
     [Fact]
     public void TheScannerSweepsThereAndBackThenReportsDone()
     {
-        StartLevel();
+        StartLevel(null, 0.5f);
         Scan scan = Inactive<Scan>("scanner", Root.transform, s =>
         {
             s.scanTransform = Scenes.Child("beam", s.transform).transform;
@@ -253,7 +236,7 @@ public class ZoneTests : HostTest
             s.speed = 1f;
             s.scanCount = 1;
             s.onScanDone = Scenes.Child("onScanDone", s.transform).AddComponent<EventSpy>().gameObject;
-            s.scanAudio = Sound(s.transform);
+            s.scanAudio = Sound("sound", s.transform);
             EngineHost.Fill(s);
         });
         scan.gameObject.SetActive(true);

@@ -17,12 +17,8 @@ namespace UnityEngine
         float startedAt = -1f;
         /// <summary>True from Play until Stop, or until a clip that does not loop has played through.</summary>
         public bool isPlaying => startedAt >= 0f && (loop || clip == null || clip.length <= 0f || Time.unscaledTime - startedAt < clip.length);
-        public float time => isPlaying ? Time.unscaledTime - startedAt : 0f;
         public void Play() => startedAt = Time.unscaledTime;
         public void Stop() => startedAt = -1f;
-        public void Pause() => startedAt = -1f;
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 }
 
@@ -40,11 +36,8 @@ namespace UnityEngine.Audio
     public class AudioMixerSnapshot : Object
     {
         public AudioMixer audioMixer { get; set; }
-        /// <summary>The time the last transition to this snapshot was asked for.</summary>
-        public float lastTransitionAt { get; private set; } = -1f;
         public void TransitionTo(float timeToReach)
         {
-            lastTransitionAt = Time.unscaledTime;
             if (audioMixer != null) audioMixer.currentSnapshot = this;
         }
     }

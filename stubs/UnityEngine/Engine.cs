@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad { get; internal set; }
         public static int frameCount { get; private set; }
         public static float deltaTime => inFixedStep ? fixedDeltaField : deltaField;
@@ -39,13 +38,11 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Space, Return, Escape, LeftShift, Mouse0, Mouse1 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     /// <summary>The device: the host sets what is held for the next frames; "Down" and "Up"
@@ -62,19 +59,12 @@ namespace UnityEngine
         public static int touchCount => touchList.Length;
         public static Touch GetTouch(int index) => touchList[index];
         public static bool anyKey => frameHeld.Count > 0;
-        public static bool anyKeyDown => frameHeld.Any(b => !heldBefore.Contains(b));
 
-        public static bool GetButton(string name) => frameHeld.Contains(name);
         public static bool GetButtonDown(string name) => frameHeld.Contains(name) && !heldBefore.Contains(name);
         public static bool GetButtonUp(string name) => !frameHeld.Contains(name) && heldBefore.Contains(name);
         public static bool GetKey(string name) => frameHeld.Contains(name);
-        public static bool GetKey(KeyCode key) => frameHeld.Contains(key.ToString());
-        public static bool GetKeyDown(KeyCode key) => GetButtonDown(key.ToString());
-        public static bool GetMouseButton(int button) => frameHeld.Contains("mouse " + button);
         public static bool GetMouseButtonDown(int button) => GetButtonDown("mouse " + button);
-        public static bool GetMouseButtonUp(int button) => GetButtonUp("mouse " + button);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
 
         // ---- host part ----
         /// <summary>Host: holds (or releases) a button, key ("left shift") or mouse button ("mouse 0").</summary>
@@ -147,8 +137,7 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, string.Empty);
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
+        internal static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -158,8 +147,6 @@ namespace UnityEngine
                 Escape(kv.Value is float f ? f.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString())));
         }
 
-        /// <summary>Host: forgets what is in memory, so the next read comes from the file, as at a new start.</summary>
-        public static void ReloadFromDisk() => values = null;
     }
 
     public enum RuntimePlatform
@@ -174,7 +161,6 @@ namespace UnityEngine
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         /// <summary>Settable by the host; by default the StreamingAssets copy beside the build output.</summary>
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
         /// <summary>Settable by the host; by default a folder beside the build output.</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");
         public static int loadedLevel { get; internal set; } = -1;
@@ -206,7 +192,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     /// <summary>The display; the host may set its size, dpi and the list of resolutions.</summary>
@@ -258,21 +243,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild => true;
-        static void Write(string kind, object message)
-        {
-            string line = kind + ": " + message;
-            EngineHost.Logs.Add(line);
-            if (EngineHost.EchoLogs) Console.WriteLine(line);
-        }
+        static void Write(string kind, object message) => EngineHost.Logs.Add(kind + ": " + message);
         public static void Log(object message) => Write("Log", message);
-        public static void LogWarning(object message) => Write("Warning", message);
         public static void LogError(object message) => Write("Error", message);
         public static void LogException(Exception e) => Write("Error", e);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public class TextAsset : Object

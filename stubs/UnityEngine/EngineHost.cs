@@ -28,8 +28,6 @@ namespace UnityEngine
 
         /// <summary>Everything Debug printed, as "Log: ...", "Warning: ..." or "Error: ...".</summary>
         public static readonly List<string> Logs = new List<string>();
-        /// <summary>When set, each log line is also written to the console.</summary>
-        public static bool EchoLogs;
         /// <summary>Seconds of unscaled time one frame lasts.</summary>
         public static float FrameTime = 0.02f;
         /// <summary>Set by Application.Quit.</summary>
@@ -278,7 +276,7 @@ namespace UnityEngine
 
         static void LoadNow(int index)
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(go);
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
             pendingDestroy.RemoveAll(d => !Object.Alive(d.obj));
             Application.loadedLevel = index;
             Application.loadedLevelName = scenes[index].name;
@@ -358,11 +356,7 @@ namespace UnityEngine
             suspended.Add(copy);
             map[source] = copy;
             copy.tag = source.tag; copy.layer = source.layer; copy.activeSelfField = source.activeSelfField;
-            if (source.transform is RectTransform srt)
-            {
-                RectTransform rt = (RectTransform)copy.AddComponent(typeof(RectTransform));
-                rt.anchoredPosition = srt.anchoredPosition; rt.sizeDelta = srt.sizeDelta; rt.anchorMin = srt.anchorMin; rt.anchorMax = srt.anchorMax; rt.pivot = srt.pivot;
-            }
+            if (source.transform is RectTransform) copy.AddComponent(typeof(RectTransform));
             copy.transform.localPosition = source.transform.localPosition;
             copy.transform.localRotation = source.transform.localRotation;
             copy.transform.localScale = source.transform.localScale;

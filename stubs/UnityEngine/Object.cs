@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -19,7 +18,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         internal static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -40,12 +38,6 @@ namespace UnityEngine
         {
             if (!Alive(obj)) return;
             EngineHost.pendingDestroy.Add((obj, Time.time + t));
-        }
-        public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
         public static Object Instantiate(Object original) => EngineHost.Clone(original, null, false, default, default, false);
@@ -70,7 +62,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal Transform transformField;
         internal bool activeSelfField = true;
-        internal bool keepOnLoad;
         string tagField = "Untagged";
         public int layer;
 
@@ -135,7 +126,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => AllComponents().FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public Component GetComponent(string type) => AllComponents().FirstOrDefault(c => c.GetType().Name == type);
         public T[] GetComponents<T>() => AllComponents().OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => AllComponents().Where(type.IsInstanceOfType).ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
@@ -194,17 +184,6 @@ namespace UnityEngine
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineHost.objects.FirstOrDefault(g => g.tagField == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.objects.Where(g => g.tagField == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject g = new GameObject(type.ToString());
-            g.AddComponent<MeshFilter>();
-            g.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>();
-            else if (type == PrimitiveType.Capsule) g.AddComponent<CapsuleCollider>();
-            else g.AddComponent<BoxCollider>();
-            return g;
-        }
     }
 
     public class Component : Object
@@ -219,7 +198,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObjectField.CompareTag(t);
         public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(string type) => gameObjectField.GetComponent(type);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public Component[] GetComponents(Type type) => gameObjectField.GetComponents(type);
         public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
@@ -260,7 +238,6 @@ namespace UnityEngine
             }
         }
         internal virtual void OnEnabledChanged() { }
-        public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -279,7 +256,6 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.methodName == methodName) c.Stop(); });
         public void StopCoroutine(IEnumerator routine) => EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.root == routine) c.Stop(); });
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
-        public void StopAllCoroutines() => EngineHost.coroutines.ForEach(c => { if (c.owner == this) c.Stop(); });
 
         public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = -1f });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
@@ -383,6 +359,4 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 }

@@ -13,8 +13,7 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position, velocity;
-            public float lifetime, startLifetime, startSize;
-            public Color32 color;
+            public float lifetime, startLifetime;
         }
 
         internal static readonly List<ParticleSystem> all = new List<ParticleSystem>();
@@ -36,14 +35,12 @@ namespace UnityEngine
                 ps.particles.RemoveAll(p => p.lifetime <= 0f);
             }
         }
-        public bool loop = true, enableEmission = true, playOnAwake = true;
-        public float duration = 5f, startDelay, startLifetime = 5f, startSize = 1f, startSpeed = 5f;
+        public bool loop = true, enableEmission = true;
+        public float duration = 5f, startDelay, startLifetime = 5f;
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
         public int particleCount => particles.Count;
-        /// <summary>How many times Simulate ran and the last simulated time (kept for the host).</summary>
+        /// <summary>How many times Simulate ran (kept for the host).</summary>
         public int simulateCount { get; private set; }
-        public float simulatedTime { get; private set; }
 
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -51,13 +48,12 @@ namespace UnityEngine
         public void Emit(int count)
         {
             for (int i = 0; i < count; i++)
-                particles.Add(new Particle { position = Vector3.zero, lifetime = startLifetime, startLifetime = startLifetime, startSize = startSize, color = Color.white });
+                particles.Add(new Particle { position = Vector3.zero, lifetime = startLifetime, startLifetime = startLifetime });
         }
         public void Simulate(float t, bool withChildren, bool restart)
         {
             if (restart) particles.Clear();
             simulateCount++;
-            simulatedTime = t;
         }
         public int GetParticles(Particle[] into)
         {

@@ -30,18 +30,16 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point, normal;
-        public Collider thisCollider, otherCollider;
     }
 
     public class Collision
     {
         /// <summary>Host part: a collision with the other collider, as the physics engine reports it.</summary>
-        public Collision(Collider other, Vector3 relativeVelocity, params ContactPoint[] contacts)
+        public Collision(Collider other, params ContactPoint[] contacts)
         {
-            collider = other; this.relativeVelocity = relativeVelocity; this.contacts = contacts;
+            collider = other; this.contacts = contacts;
         }
         public Collider collider { get; }
-        public Vector3 relativeVelocity { get; }
         public ContactPoint[] contacts { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
@@ -157,7 +155,6 @@ namespace UnityEngine
         public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force));
         public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
         public bool IsSleeping() => sleeping;
 
         internal void Integrate(float dt)

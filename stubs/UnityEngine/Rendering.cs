@@ -19,7 +19,6 @@ namespace UnityEngine
         Vector3 dir;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
         public Vector3 direction { get => dir; set => dir = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
     }
 
     public class Camera : Behaviour
@@ -35,7 +34,7 @@ namespace UnityEngine
         /// <summary>A ray from the camera through a screen point, in pixels from the bottom left.</summary>
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = (float)Screen.width / Screen.height;
+            float tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = (float)Screen.width / Screen.height;
             Vector3 local = new Vector3((pos.x / Screen.width * 2f - 1f) * tan * aspect, (pos.y / Screen.height * 2f - 1f) * tan, 1f);
             return new Ray(transform.position, transform.rotation * local);
         }
@@ -79,11 +78,10 @@ namespace UnityEngine
         public float GetFloat(string name) => Get(name, 0f);
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
-        public bool HasProperty(string name) => props.ContainsKey(name);
         public void SetTextureOffset(string name, Vector2 value) => props[name + "_ST_offset"] = value;
         public Vector2 GetTextureOffset(string name) => Get(name + "_ST_offset", Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => props[name + "_ST_scale"] = value;
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST_scale", Vector2.one);
+        public Vector2 GetTextureScale(string name) => Get(name + "_ST_scale", new Vector2(1f, 1f));
     }
 
     public class Renderer : Component
@@ -103,8 +101,6 @@ namespace UnityEngine
             }
             set { instance = value; sharedMaterial = value; }
         }
-        public Material[] materials { get => new[] { material }; set => material = value.FirstOrDefault(); }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
 
@@ -115,12 +111,10 @@ namespace UnityEngine
         public Vector2[] uv = new Vector2[0];
         public Color[] colors = new Color[0];
         public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-        public void RecalculateBounds() { }
     }
     public class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class LineRenderer : Renderer
@@ -129,26 +123,17 @@ namespace UnityEngine
         public Vector3[] positions = { Vector3.zero, Vector3.forward };
         public float startWidth, endWidth;
         public Color startColor, endColor;
-        public bool useWorldSpace = true;
         public void SetVertexCount(int count) => Array.Resize(ref positions, count);
-        public int positionCount { get => positions.Length; set => SetVertexCount(value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
-    public class Projector : Behaviour
-    {
-        public Material material;
-        public float orthographicSize, fieldOfView = 60f;
-    }
+    public class Projector : Behaviour { }
     public class ReflectionProbe : Behaviour
     {
         public float intensity = 1f;
     }
-
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     public struct Keyframe
     {
@@ -171,7 +156,6 @@ namespace UnityEngine
             float s = (v1 - v0) / (t1 - t0);
             return new AnimationCurve(new Keyframe(t0, v0, 0f, s), new Keyframe(t1, v1, s, 0f));
         }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0f;
@@ -189,20 +173,18 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name;
-        public float time, speed = 1f, length, normalizedTime;
+        public float speed = 1f, length, normalizedTime;
         public bool enabled;
-        public WrapMode wrapMode;
     }
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
         public AnimationState this[string name] => states.TryGetValue(name, out AnimationState s) ? s : states[name] = new AnimationState { name = name, length = clip != null && clip.name == name ? clip.length : 0f };
         public bool isPlaying => states.Values.Any(s => s.enabled);
         public bool Play() => Play(clip != null ? clip.name : "default");
-        public bool Play(string name) { AnimationState s = this[name]; s.enabled = true; s.time = 0f; s.normalizedTime = 0f; return true; }
+        public bool Play(string name) { this[name].enabled = true; return true; }
         public void Stop() { foreach (AnimationState s in states.Values) s.enabled = false; }
-        public IEnumerator GetEnumerator() => states.Values.ToList().GetEnumerator();
     }
 
     public static class Gizmos

@@ -59,8 +59,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -82,8 +80,6 @@ namespace UnityEngine
             if (wasActive && !isActive) EngineHost.Deactivate(gameObject);
             else if (!wasActive && isActive) EngineHost.Activate(gameObject);
         }
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
 
         public Transform Find(string path)
         {
@@ -97,42 +93,17 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
 
         public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => localToWorldMatrix.MultiplyVector(v);
-        public Vector3 InverseTransformVector(Vector3 v) => worldToLocalMatrix.MultiplyVector(v);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(Vector3 t, Space space) => position += space == Space.World ? t : TransformDirection(t);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
-
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-        public void Rotate(Vector3 euler, Space space)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (space == Space.Self) localRotation = localRotationField * q;
-            else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space space)
-        {
-            if (space == Space.Self) localRotation = localRotationField * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
@@ -146,7 +117,5 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

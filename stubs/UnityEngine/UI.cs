@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
     }
     public class UnityEvent<T0>
@@ -61,7 +60,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public struct ColorBlock
