@@ -8,7 +8,8 @@ using UnityEngine;
 public class CameraShake : MonoBehaviour {
 
 	public float impulse;
-	public float decayPerSecond = 1f;
+	[SerializeField]
+	float decayPerSecond = 1f;
 	Vector3 restPosition;
 	bool shaking;
 

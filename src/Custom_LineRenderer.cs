@@ -8,7 +8,8 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class Custom_LineRenderer : MonoBehaviour {
 
-	public float width = 0.05f;
+	[SerializeField]
+	float width = 0.05f;
 	public Vector3[] points = new Vector3[0];
 	Mesh lineMesh;
 

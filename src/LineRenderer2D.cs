@@ -8,11 +8,12 @@ using UnityEngine;
 public class LineRenderer2D : MonoBehaviour {
 
 	public bool isCircle;
-	public float width = 0.05f;
+	[SerializeField]
+	float width = 0.05f;
 	public Vector3[] points = new Vector3[0];
-	public Color[] colors = new Color[0];
-	public Vector2[] uvBottom = new Vector2[0];
-	public Vector2[] uvTop = new Vector2[0];
+	Color[] colors = new Color[0];
+	Vector2[] uvBottom = new Vector2[0];
+	Vector2[] uvTop = new Vector2[0];
 	Mesh lineMesh;
 
 	/// <summary>
