@@ -212,8 +212,11 @@ public class ToggleSystemPower : MonoBehaviour {
 		{
 			for (int k = 0; k < btns[i].btns.Length; k++) 
 			{
-				if (btns[i].btns[k]) btns[i].btns[k].fcLoadGameChild (_point);
-				if (btns[i].btns[k]) loaded.Add (btns[i].btns[k]);
+				if (btns[i].btns[k]) 
+				{
+					btns[i].btns[k].fcLoadGameChild (_point);
+					loaded.Add (btns[i].btns[k]);
+				}
 				btns[i].btns[k] = null;
 			}
 		}
