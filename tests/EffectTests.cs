@@ -505,7 +505,7 @@ public class EffectTests : HostTest
         PowerSlope slope = Scenes.Child("slope", null, false).AddComponent<PowerSlope>();
         MeshRenderer panel = Add<MeshRenderer>("panel", slope.transform);
         panel.material.SetColor("_TintColor", new Color(1f, 0.5f, 0.2f, 1f));
-        slope.matAll = new[] { new PowerSlope.matProperty { oRenderer = panel, colorType = "_TintColor", orderInLayer = 3, minColor = Vector4.zero } };
+        slope.matAll = new[] { new PowerSlope.matProperty { oRenderer = panel, colorType = "_TintColor", orderInLayer = 3, minColor = new Vector4() } };
         slope.mRenderer = new Renderer[] { panel };
         slope.mRendererType = new[] { "_MainTex" };
         slope.reflections = new[] { Add<ReflectionProbe>("probe", slope.transform) };
