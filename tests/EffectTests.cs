@@ -210,10 +210,25 @@ public class EffectTests : HostTest
         useObject slot = Scenes.Child("fuseSlot", g.transform, false).AddComponent<useObject>();
         slot.saveRoot = g.transform;
         slot.destinationPoint = Child("socket", slot.transform).transform;
-        slot.inventoryObject = Child("fuse", parent).transform;
-        slot.inventoryObject.localPosition = new Vector3(x, 0f, 1f);
-        slot.inventoryObject.gameObject.AddComponent<objectToPick>();
-        EngineHost.Fill(slot.inventoryObject.GetComponent<objectToPick>());
+        if (fuseOnStart)
+        {
+            slot.inventoryObject = Child("fuse", parent).transform;
+            slot.inventoryObject.localPosition = new Vector3(x, 0f, 1f);
+            EngineHost.Fill(slot.inventoryObject.gameObject.AddComponent<objectToPick>());
+        }
+        else
+        {
+            // A socket the player puts the fuse on, as job 28 places an item.
+            slot.transform.localPosition = new Vector3(0f, 1.99f, 1.5f);
+            slot.destinationPlaceIsInteractive = 1;
+            slot.objectFromInventoryForPlace = new[] { PlayerTests.Item(parent, "fuse", x).transform };
+            slot.button = Child("button", slot.transform);
+            slot.button.AddComponent<Button>().onClick.AddListener(slot.fcPutObject);
+            slot.button.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        }
+        executeFunctions plug = Add<executeFunctions>("onFuseOnPlace", g.transform);
+        plug.functions.AddListener(g.setFusePlugged);
+        slot.onObjectOnPlace = plug.gameObject;
         EngineHost.Fill(slot);
         slot.gameObject.SetActive(true);
         g.fuseOnPlace = slot.transform;
@@ -235,7 +250,7 @@ public class EffectTests : HostTest
     {
         GeneratorSmall g = null, spare = null;
         Action<GameObject> build = root => { g = Generator(root.transform, "main", 0f, true); spare = Generator(root.transform, "spare", 4f, false); };
-        StartLevel(build);
+        PlayerTests.StartStanding(build);
         useObject slot = g.fuseOnPlace.GetComponent<useObject>();
         Assert.Same(slot.destinationPoint, slot.inventoryObject.parent);
         Near(slot.destinationPoint.position, slot.inventoryObject.position);
@@ -244,7 +259,16 @@ public class EffectTests : HostTest
         Assert.False(spare.btnCanvasOnOff.activeSelf);
         spare.btnGeneratorOnOff();
         Assert.Equal(0, spare.generatorON);
-        spare.setFusePlugged();
+        useObject socket = spare.fuseOnPlace.GetComponent<useObject>();
+        objectToPick fuse = socket.objectFromInventoryForPlace[0].GetComponent<objectToPick>();
+        PlayerTests.Aim(fuse.button.transform.position);
+        PlayerTests.PickUp(fuse);
+        PlayerTests.Enter(socket.gameObject, Player.GetComponent<Collider>());
+        PlayerTests.Aim(socket.button.transform.position);
+        Input.Press("Use");
+        EngineHost.Step();
+        Assert.Same(socket.destinationPoint, fuse.transform.parent);
+        Assert.True(spare.btnCanvasOnOff.activeSelf);
         spare.btnGeneratorOnOff();
         Assert.Equal(1, spare.generatorON);
 

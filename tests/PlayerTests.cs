@@ -11,7 +11,7 @@ public class PlayerTests : HostTest
     static mainUIcontroll Ui => Find<mainUIcontroll>();
 
     /// <summary>Builds level 3 with what the test adds, and waits until the player stands.</summary>
-    static void StartStanding(Action<GameObject> add = null)
+    internal static void StartStanding(Action<GameObject> add = null)
     {
         StartLevel(add, 0.5f);
         Assert.True(Controller.Grounded);
@@ -29,7 +29,7 @@ public class PlayerTests : HostTest
     static float Turn(float from, float to) => ((to - from) % 360f + 540f) % 360f - 180f;
 
     /// <summary>Turns the body and the camera with the mouse until the crosshair is on the target.</summary>
-    static void Aim(Vector3 target)
+    internal static void Aim(Vector3 target)
     {
         Transform cam = Controller.cam.transform;
         Vector3 d = target - cam.position;
@@ -42,11 +42,11 @@ public class PlayerTests : HostTest
         Input.SetAxis("Mouse Y", 0f);
     }
 
-    static void Enter(GameObject trigger, Collider other) => trigger.SendMessage("OnTriggerEnter", other);
+    internal static void Enter(GameObject trigger, Collider other) => trigger.SendMessage("OnTriggerEnter", other);
     static void Exit(GameObject trigger, Collider other) => trigger.SendMessage("OnTriggerExit", other);
 
     /// <summary>An item to pick up, 2 units in front of the player's eyes, as a level holds one.</summary>
-    static objectToPick Item(Transform parent, string name, float x = 0f)
+    internal static objectToPick Item(Transform parent, string name, float x = 0f)
     {
         GameObject item = Scenes.Child(name, parent);
         item.transform.position = new Vector3(x, 1.99f, 2f);
@@ -74,7 +74,7 @@ public class PlayerTests : HostTest
         return pick;
     }
 
-    static void PickUp(objectToPick item)
+    internal static void PickUp(objectToPick item)
     {
         Enter(item.pickUpCollider.gameObject, PlayerCollider);
         EngineHost.Run(0.12f);
