@@ -158,6 +158,7 @@ public static class Scenes
 
     public static mainMenu BuildMainMenu()
     {
+        new GameObject("screen").AddComponent<ScreenScript>();
         AddEventSystem();
         GameObject canvas = new GameObject("Canvas");
         canvas.SetActive(false);

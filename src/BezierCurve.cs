@@ -28,7 +28,7 @@ public class BezierCurve : MonoBehaviour {
 		// Example with 5 points: i = 2. At t = 0.75, start = 2 and obdcta = 0.5, so the result is
 		// half of pts[2]→pts[3] plus pts[1]→pts[2].
 		float dotex = 1f/i;
-		float endP = Mathf.FloorToInt(t*i);
+		float endP = Mathf.Min(Mathf.FloorToInt(t*i),i-1);
 		float startDis = dotex * endP;
 		float endDis = dotex * (endP + 1f);
 		float distD = t - startDis;

@@ -24,6 +24,8 @@ public class CanvasGroupAlpha : MonoBehaviour {
 	string idX = string.Empty;
 	string idY = string.Empty;
 	void Awake () {
+		idX = transform.localPosition.x.ToString(string.Empty);
+		idY = transform.localPosition.y.ToString(string.Empty);
 		saveOriColors();
 	}
 	void fcAwake () {

@@ -25,7 +25,7 @@ public class DataCell : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// The local position forms part of the PlayerPrefs key, so two cells at the same position
-		// on one level share their saved lock state.
+		// on one level share their saved lock state and grid place.
 		idX = transform.localPosition.x.ToString(string.Empty);
 		idY = transform.localPosition.y.ToString(string.Empty);
 		btnCollider = transform.GetComponentInChildren<BoxCollider>();
@@ -162,12 +162,17 @@ public class DataCell : MonoBehaviour {
 	
 	public void fcSaveGameChild(string _point){
 		PlayerPrefs.SetInt(Application.loadedLevelName + idX + idY + _point + "locked", boolToInt(isLocked));
+		PlayerPrefs.SetInt(Application.loadedLevelName + idX + idY + _point + "btnHID", btnHorizontalID);
+		PlayerPrefs.SetInt(Application.loadedLevelName + idX + idY + _point + "btnVID", btnVerticalID);
 	}
 	
 	public void fcLoadGameChild(string _point){
 		// Falls back to the current value when nothing was saved; any stored value other than 1
 		// reads as false.
 		isLocked = intToBool(PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "locked", boolToInt(isLocked)));
+		// The saved grid place becomes the slot the manager puts the cell back in.
+		btnHIDStart = PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "btnHID", btnHIDStart);
+		btnVIDStart = PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "btnVID", btnVIDStart);
 		fcAwake();
 	}
 	

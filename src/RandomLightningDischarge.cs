@@ -38,7 +38,7 @@ public class RandomLightningDischarge : MonoBehaviour {
 		
 		// Mirrors the spawn point through the box centre in box-local space, so each bolt crosses
 		// the box.
-		Vector3 targetPoint = b_collider.transform.TransformPoint(b_collider.center - b_collider.transform.InverseTransformPoint(spawnPoint));
+		Vector3 targetPoint = b_collider.transform.TransformPoint(2 * b_collider.center - b_collider.transform.InverseTransformPoint(spawnPoint));
 		
 		Transform t_lightning = Instantiate( ePrefabs.getRandomMovingPrefab(), spawnPoint, Quaternion.LookRotation(targetPoint-spawnPoint)) as Transform;
 		LightningSv2 lightning =t_lightning.GetComponent<LightningSv2>();

@@ -44,6 +44,8 @@ public class RestoreDataManager : MonoBehaviour {
 	//------------------------------------------------------
 	
 	void Awake(){
+		idX = transform.localPosition.x.ToString(string.Empty);
+		idY = transform.localPosition.y.ToString(string.Empty);
 		setRestoreDataMangerToCells();
 	}
 	
@@ -201,17 +203,21 @@ public class RestoreDataManager : MonoBehaviour {
 	//------------------------------------------------------
 	
 	public void fcLoadGame(string _point){
-		// The key prefix uses idX and idY, which stay empty in this class, so every manager on one
-		// level and save point shares these keys.
 		dataRestored = MathfX.intToBool(PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "dataRestored", MathfX.boolToInt(dataRestored)));
 		isLocked = MathfX.intToBool(PlayerPrefs.GetInt(Application.loadedLevelName + idX + idY + _point + "isLocked", MathfX.boolToInt(isLocked)));
 		
+		System.Collections.Generic.List<DataCell> loaded = new System.Collections.Generic.List<DataCell>();
 		for(int i = 0; i < dataCells.Length; i++){
 			for(int j = 0; j < dataCells[i].cell.Length; j++){
 				if(dataCells[i].cell[j]){
 					dataCells[i].cell[j].fcLoadGameChild(_point);
+					loaded.Add(dataCells[i].cell[j]);
 				}
 			}
+		}
+		// Each cell goes back to the grid place it was saved in.
+		foreach(DataCell cell in loaded){
+			setBtnInArray(cell, cell.btnVIDStart, cell.btnHIDStart);
 		}
 		// Reload reapplies IDs and positions and re-runs the match check, which sends the restored
 		// or damaged event only when the state differs from the loaded flag.

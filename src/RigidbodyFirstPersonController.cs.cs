@@ -113,6 +113,9 @@ using UnityEngine;
             m_Capsule = GetComponent<CapsuleCollider>();
 			
 			oriHeight = m_Capsule.height;
+			// The menu's sensitivity (default 0.5) scales the look's own speed.
+			mouseLook.XSensitivity *= PlayerPrefs.GetFloat("SensitivityData", 0.5f) * 2f;
+			mouseLook.YSensitivity *= PlayerPrefs.GetFloat("SensitivityData", 0.5f) * 2f;
             mouseLook.Init (transform, cam.transform);
 			
 			updateCrouchCollider();

@@ -20,6 +20,8 @@ public class SwitchersMultiple : MonoBehaviour
 
 	void Awake () 
 	{
+		idX = transform.localPosition.x.ToString(string.Empty);
+		idY = transform.localPosition.y.ToString(string.Empty);
 	}	
 	/// <summary>
 	/// Called after loading so a restored full count fires OnSwitchersOn again; with an empty
@@ -73,8 +75,7 @@ public class SwitchersMultiple : MonoBehaviour
 	//__________________________________________________________________________ SAVE AND LOAD_______
 	public void fcLoadGame (string _point)
 	{
-		// The key is level name + idX + idY + save point; idX and idY stay empty here, so two
-		// instances in one level share the same key.
+		// The key is level name + idX + idY + save point.
 		switcherCounter = PlayerPrefs.GetInt(Application.loadedLevelName +idX +idY+_point+ "switcherCounter", switcherCounter);
 
 		fcAwake ();

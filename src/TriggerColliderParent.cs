@@ -33,7 +33,8 @@ public class TriggerColliderParent : MonoBehaviour {
 	}
 
 	void ATriggerExit(Transform other) {
-		TriggerExit(other);
+		if (TriggerExit != null)
+			TriggerExit(other);
 
 	}
 }

@@ -47,8 +47,8 @@ public class playerHealth : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Damage that is applied when the continuous fade starts; while one runs, it adds up for the
-	/// next.
+	/// Damage that the continuous fade applies when it starts; while another fade runs, none
+	/// starts and the damage is applied at once.
 	/// </summary>
 	void playerDamage (int _damage) {
 		if (isDead) {
@@ -56,6 +56,9 @@ public class playerHealth : MonoBehaviour {
 		}
 		damageContinous += _damage;
 		mainControll.SendMessage ("fcStartDamageFadingContinous");
+		if (damageContinous > 0f) {
+			fcPlayereDamageContinous ();
+		}
 	}
 
 	void fcHurtType (HurtType _hurtType) {

@@ -475,6 +475,7 @@ public class EffectTests : HostTest
             random.b_collider = random.gameObject.AddComponent<BoxCollider>();
             random.b_collider.isTrigger = true;
             random.b_collider.size = new Vector3(2f, 2f, 2f);
+            random.b_collider.center = new Vector3(0.5f, 0f, 0f);
             random.transform.position = new Vector3(5f, 5f, 5f);
             random.gameObject.SetActive(true);
         });
@@ -485,7 +486,7 @@ public class EffectTests : HostTest
 
         random.creatLightning();
         LightningSv2 arc = UnityEngine.Object.FindObjectsOfType<LightningSv2>().Single(b => b.name == "moving(Clone)");
-        Near(random.transform.position * 2f - arc.transform.position, arc.endPoint.position);
+        Near((random.transform.position + random.b_collider.center) * 2f - arc.transform.position, arc.endPoint.position);
         EngineHost.Run(0.5f);
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<LightningSv2>().Where(b => b.name == "moving(Clone)"));
         NoErrors();

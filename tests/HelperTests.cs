@@ -143,9 +143,10 @@ public class HelperTests : HostTest
 
     // ---- UI fades ----------------------------------------------------------------------------
 
-    static CanvasGroupAlpha Fader(Transform parent)
+    static CanvasGroupAlpha Fader(Transform parent, float x = 0f)
     {
         CanvasGroupAlpha fader = Scenes.Child("fader", parent, false).AddComponent<CanvasGroupAlpha>();
+        fader.transform.localPosition = new Vector3(x, 0f, 0f);
         fader.cGroups = new[] { Add<CanvasGroup>("group", fader.transform) };
         fader.images = new[] { Add<Image>("image", fader.transform) };
         fader.startDelay = 0.5f;
@@ -157,8 +158,9 @@ public class HelperTests : HostTest
     [Fact]
     public void CanvasGroupsFadeOutRestoreAndStayHiddenOnLoadAndSpritesSwap()
     {
-        CanvasGroupAlpha fader = null;
-        StartLevel(root => fader = Fader(root.transform));
+        CanvasGroupAlpha fader = null, kept = null;
+        Action<GameObject> build = root => { fader = Fader(root.transform); kept = Fader(root.transform, 1f); };
+        StartLevel(build);
         fader.startFadeOut();
         EngineHost.Run(0.4f);
         Assert.Equal(1f, fader.cGroups[0].alpha);
@@ -175,10 +177,12 @@ public class HelperTests : HostTest
         Assert.False(fader.images[0].gameObject.activeSelf);
         Assert.Equal(1, fader.onFadeOutEnd.GetComponent<EventSpy>().count);
         fader.fcSaveGame("point1");
+        kept.fcSaveGame("point1");
         PlayerPrefs.SetInt("continuePlayData", 1);
         PlayerPrefs.SetInt("DataContinuePlayingLastSavedPoint", 1);
-        StartLevel(root => fader = Fader(root.transform));
+        StartLevel(build);
         Assert.False(fader.cGroups[0].gameObject.activeSelf);
+        Assert.True(kept.cGroups[0].gameObject.activeSelf);
 
         SwapSprites swap = Scenes.Child("swap", Root.transform, false).AddComponent<SwapSprites>();
         swap.image = Add<Image>("icon", swap.transform);
@@ -251,6 +255,7 @@ public class HelperTests : HostTest
         Assert.NotNull(smoke);
         EngineHost.Run(5.1f);
         Assert.True(smoke == null);
+        spawner.transform.Find("area").SendMessage("OnTriggerExit", crate.GetComponent<Collider>());
 
         CounterScript counter = Add<CounterScript>("counter", Root.transform);
         counter.requiredCount = 2;
@@ -430,6 +435,7 @@ public class HelperTests : HostTest
         Assert.Equal(2f, curve.getDistanceInPoints(0.25f), 4);
         Assert.Equal(1f, curve.getDistanceInPoints(0.75f), 4);
         Assert.Equal(2.5f, curve.getDistanceFromStart(0.75f), 4);
+        Assert.Equal(3f, curve.getDistanceFromStart(1f), 4);
         Assert.True(curve.getnewPosition(1f) == new Vector3(0f, 3f, 0f));
     }
 }

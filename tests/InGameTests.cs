@@ -103,6 +103,10 @@ public class InGameTests : HostTest
         Assert.False(Ui.canvasFadeGameObject.activeSelf);
         Assert.Equal(0f, Ui.fadeImageRound.color.a, 2);
 
+        // A fall over 4 units kills while an earlier hurt fade still runs.
+        Player.SendMessage("fcStartPlayerDamageOnce", 20f);
+        EngineHost.Run(1f);
+        Assert.Equal(1, Ui.inFading);
         Player.SendMessage("fcHurtType", HurtType.Sting);
         Player.SendMessage("playerDamage", 999);
         Assert.Equal(0f, health.health);
@@ -123,7 +127,7 @@ public class InGameTests : HostTest
         Assert.Equal(new[] { 1, 1, 0 }, PlayerPrefsX.GetIntArray("savedgameArrayData", 0, 20).Take(3));
         Assert.Equal(1, PlayerPrefs.GetInt("DataContinuePlayingLastSavedPoint"));
         Assert.Equal(0, PlayerPrefs.GetInt("levelToLoadData", -1));
-        Assert.Equal(2, PlayerPrefs.GetInt("level3point1switcherCounter"));
+        Assert.Equal(2, PlayerPrefs.GetInt("level300point1switcherCounter"));
         Assert.Equal(0, Find<EventSpy>().count);
         Assert.Equal("Game saved", Ui.textTutorial.text);
         Assert.Equal("  Saved game - 2", Ui.gamePartSection.text);

@@ -234,6 +234,13 @@ public class MenuTests : HostTest
         Assert.Equal("1600 X 900", m.screenResolutionBarText.text);
         Assert.Equal(1, PlayerPrefs.GetInt("savedScreenResolutionData"));
         Assert.StartsWith("Processor Count ", m.systemProcessorCount.text);
+        // Back in the menu after a level, the chosen resolution is still the one shown.
+        Load(Scenes.FirstLevel);
+        Load(Scenes.Menu);
+        EngineHost.Step();
+        m = Find<mainMenu>();
+        m.fcVideoScreen();
+        Assert.Equal(1, PlayerPrefs.GetInt("screenResolutionData"));
 
         m.fcSetUltraVeryHighVideoOptionsSettings();
         Assert.Equal(8, QualitySettings.antiAliasing);

@@ -161,6 +161,7 @@ public class PanelTests : HostTest
     static DataCell Cell(Transform parent, RestoreDataManager m, int row, int col, string top, string right, string bottom, string left)
     {
         DataCell cell = Add<DataCell>("cell", parent);
+        cell.transform.localPosition = new Vector3(col, -row, 0f);
         Add<BoxCollider>("hit", cell.transform);
         cell.data = new[] { top, right, bottom, left }.Select(n => new DataCell.DataRow
         {
@@ -192,6 +193,7 @@ public class PanelTests : HostTest
         Cell(go.transform, m, 1, 1, "t", "d", "b", "c");
         Cell(go.transform, m, 1, 2, "t", "c", "b", "a");
         m.OnDataRestored = Spy("onRestored", parent).transform;
+        m.OnDataDamaged = Spy("onDamaged", parent).transform;
         EngineHost.Fill(m);
         go.SetActive(true);
         return m;
@@ -217,10 +219,15 @@ public class PanelTests : HostTest
         a.onClickBtn();
         Assert.Same(b, m.dataCells[1].cell[1]);
 
-        m.fcSaveGame("point1");
-        Assert.Equal(1, PlayerPrefs.GetInt("level3point1dataRestored"));
-        m.fcLoadGame("point1");
-        Assert.Equal(1, Count(m.OnDataRestored));
+        GameObject.Find("sceneRoot/saveSystem/point1").SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+        Assert.Equal(1, PlayerPrefs.GetInt("level300point1dataRestored"));
+
+        // The solved board reloads solved, each cell in the place it was saved in.
+        StartLevel(root => m = DataPuzzle(root.transform));
+        Assert.Equal("a", m.dataCells[1].cell[1].data[3].textNumber[0].text);
+        Assert.Equal("Cell 1 2", m.dataCells[1].cell[2].name);
+        Assert.Equal(0, Count(m.OnDataDamaged));
+        Assert.True(m.areAllkDataCellsConnected());
         NoErrors();
     }
 
@@ -304,16 +311,20 @@ public class PanelTests : HostTest
     [Fact]
     public void SwitchesInTheRightOrderFireOnAndAWrongOneSwitchesAllOff()
     {
-        SwitchersMultiple s = null;
-        StartLevel(root =>
+        SwitchersMultiple s = null, other = null;
+        Func<GameObject, float, SwitchersMultiple> switchers = (root, x) =>
         {
-            s = Scenes.Child("switchers", root.transform, false).AddComponent<SwitchersMultiple>();
-            s.requiredSwitcherID = new[] { 3, 1, 2 };
-            s.OnSwitchersOn = Spy("on", root.transform).transform;
-            s.OnSwitchersOff = Spy("off", root.transform).transform;
-            s.OnPowerDown = Spy("down", root.transform).transform;
-        });
-        s.gameObject.SetActive(true);
+            SwitchersMultiple set = Scenes.Child("switchers", root.transform, false).AddComponent<SwitchersMultiple>();
+            set.transform.localPosition = new Vector3(x, 0f, 0f);
+            set.requiredSwitcherID = new[] { 3, 1, 2 };
+            set.OnSwitchersOn = Spy("on", set.transform).transform;
+            set.OnSwitchersOff = Spy("off", set.transform).transform;
+            set.OnPowerDown = Spy("down", set.transform).transform;
+            set.gameObject.SetActive(true);
+            return set;
+        };
+        Action<GameObject> build = root => { s = switchers(root, 0f); other = switchers(root, 2f); };
+        StartLevel(build);
         s.switcherOn(3);
         s.switcherOn(2);
         Assert.Equal(1, Count(s.OnSwitchersOff));
@@ -324,6 +335,16 @@ public class PanelTests : HostTest
         s.setAllSwitchersOff();
         Assert.Equal(1, Count(s.OnPowerDown));
         Assert.Equal(2, Count(s.OnSwitchersOff));
+
+        // Two sets in one level keep their own saved state.
+        s.switcherOn(3);
+        s.switcherOn(1);
+        s.switcherOn(2);
+        GameObject.Find("sceneRoot/saveSystem/point1").SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+        StartLevel(build);
+        Assert.Equal(1, Count(s.OnSwitchersOn));
+        Assert.Equal(0, Count(other.OnSwitchersOn));
+        NoErrors();
     }
 
     // ---- signal table ------------------------------------------------------------------------

@@ -132,6 +132,17 @@ public class PlayerTests : HostTest
         EngineHost.Run(0.2f);
         Assert.Equal(GroundType.Metal, Controller.currGroundType);
         NoErrors();
+
+        // The saved sensitivity scales the look: 0.5, the menu's default, turns 10 degrees above.
+        foreach (float saved in new[] { 0.25f, 1f })
+        {
+            PlayerPrefs.SetFloat("SensitivityData", saved);
+            StartStanding();
+            Input.SetAxis("Mouse X", 5f);
+            EngineHost.Step();
+            Input.SetAxis("Mouse X", 0f);
+            Assert.Equal(20f * saved, Player.transform.eulerAngles.y, 3);
+        }
     }
 
     [Theory]
