@@ -114,8 +114,9 @@ using UnityEngine;
 			
 			oriHeight = m_Capsule.height;
 			// The menu's sensitivity (default 0.5) scales the look's own speed.
-			mouseLook.XSensitivity *= PlayerPrefs.GetFloat("SensitivityData", 0.5f) * 2f;
-			mouseLook.YSensitivity *= PlayerPrefs.GetFloat("SensitivityData", 0.5f) * 2f;
+			float sensitivity = PlayerPrefs.GetFloat("SensitivityData", 0.5f) * 2f;
+			mouseLook.XSensitivity *= sensitivity;
+			mouseLook.YSensitivity *= sensitivity;
             mouseLook.Init (transform, cam.transform);
 			
 			updateCrouchCollider();
