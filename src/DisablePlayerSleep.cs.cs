@@ -48,9 +48,9 @@ public class DisablePlayerSleep : MonoBehaviour
         {
 			if (other.tag == "Player")
 			{
-				// Reads the controller from the exiting transform itself, not from the root body
-				// used on enter.
-				RigidbodyFirstPersonController playerController = other.GetComponent<RigidbodyFirstPersonController>();
+				// Reads the controller from the root body, as on enter, since a child collider may
+				// be the one leaving.
+				RigidbodyFirstPersonController playerController = GenericFunctions.getTopParent<Rigidbody>(other).GetComponent<RigidbodyFirstPersonController>();
 				if (disableSleepLong)
 				{
 					playerController.enableSleep();

@@ -10,6 +10,10 @@ public class FireMovement : MonoBehaviour {
 	public float moveSpeed = 10;
 
 	void Update () {
+		// While paused the frame time is zero and the particles stand still, so their velocity is
+		// left as it is.
+		if(Time.deltaTime == 0)
+			return;
 		for(int e=0; e<effects.Length; e++){
 			
 			ParticleSystem.Particle[] particles = new ParticleSystem.Particle[effects [e].particleCount];
@@ -17,8 +21,7 @@ public class FireMovement : MonoBehaviour {
 			
 			for (int i=0; i < particles.Length; i++){
 				Vector3 pos = Vector3.Lerp (particles [i].position, new Vector3 (0, 0, particles [i].position.z), Time.deltaTime * moveSpeed);
-				// Dividing by deltaTime turns the per-frame step into a velocity; a zero deltaTime
-				// would make it infinite.
+				// Dividing by deltaTime turns the per-frame step into a velocity.
 				particles [i].velocity = (pos - particles [i].position) * (1f / Time.deltaTime);
 			}
 			

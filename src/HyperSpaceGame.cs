@@ -29,7 +29,7 @@ void Awake(){
 }
 
 void fcStart(){
-	if(hyperActivated == 1){
+	if(hyperActivated == 1 && OnHyperSpaceEnteredT){
 	OnHyperSpaceEnteredT.SendMessage("emitOneTime");
 	}
 }
@@ -71,8 +71,8 @@ IEnumerator HyperSpaceEffect(){
 		
 		Color matColor = rendererStarsStatic.material.GetColor("_TintColor");
 		
-		// The rate empties full alpha over the remaining 35% of progress.
-		float decreaseA = (1 / (1 - (swapTime - 0.2f))) * Time.deltaTime;
+		// The rate empties full alpha over the remaining 35% of progress, in seconds of animationTime.
+		float decreaseA = (1 / ((1 - (swapTime - 0.2f)) * animationTime)) * Time.deltaTime;
 		float newAlpha = Mathf.Clamp((matColor.a - decreaseA),0,1);
 		rendererStarsStatic.material.SetColor("_TintColor", new Color(matColor.r, matColor.g, matColor.b, newAlpha));
 		

@@ -33,9 +33,9 @@ public class IntroBlikCursor : MonoBehaviour
             // blikCount reaches zero.
             StartCoroutine(fcLoopCursor());
         }
-        // Every coroutine in the chain reaches this check once the count is zero, so
-        // startMainIntro can be called more than once.
-        if (blikCount == 0)
+        // Only the coroutine that finds the count already at zero starts the main intro, so it
+        // is called once.
+        else if (blikCount == 0)
         {
             intro.startMainIntro();
         }

@@ -72,9 +72,9 @@ public class IntroText : MonoBehaviour {
 					currNumber = textPart[currTextID].fromNumber;
 				}
 			} else if(textPart[currTextID].withNumber && currNumber != textPart[currTextID].toNumber) {
-				// Zero serves as the "not started" marker here, so the start delay applies once
+				// The count still at fromNumber marks "not started", so the start delay applies once
 				// per part.
-				if(currNumber == 0) {
+				if(currNumber == textPart[currTextID].fromNumber) {
 					currNumber = textPart[currTextID].fromNumber;
 					yield return new WaitForSeconds(textPart[currTextID].startNumberDelay);
 				}
@@ -101,7 +101,8 @@ public class IntroText : MonoBehaviour {
 			mainLabel.text = lastText+printText;
 
 
-			if(textPart[currTextID].textCompete && textPart[currTextID].dotCount == 0) { 
+			// A numbered part moves on only once its count has reached toNumber.
+			if(textPart[currTextID].textCompete && textPart[currTextID].dotCount == 0 && (!textPart[currTextID].withNumber || currNumber == textPart[currTextID].toNumber)) { 
 				yield return new WaitForSeconds(textPart[currTextID].pauseTime);
 				if(currTextID < textPart.Length-1) {
 					lastText += printText+"\n";
@@ -112,10 +113,12 @@ public class IntroText : MonoBehaviour {
 					printText = string.Empty;
 					currNumber = 0;
 					// Skips array slots whose reference evaluates false, such as destroyed or
-					// unassigned parts.
+					// unassigned parts; when only such slots follow, the intro ends.
 					do {
 						currTextID++;
-					} while(!textPart[currTextID]);
+					} while(currTextID < textPart.Length-1 && !textPart[currTextID]);
+					if(!textPart[currTextID])
+						stopIntroText();
 				} else {
 					stopIntroText();
 				}

@@ -222,10 +222,10 @@ void FixedUpdate(){
 			rootX.localRotation = Quaternion.Lerp(rootX.localRotation, Quaternion.Euler(laserRotationX), Time.fixedDeltaTime); 
 			rootY.localRotation = Quaternion.Lerp(rootY.localRotation, Quaternion.Euler(laserRotationY), Time.fixedDeltaTime);
 		
-			float limitIndicate = 1f;
+			float limitIndicate = 0.99999f;
 	
-			// A dot product of 1 means the rotations match exactly, so cutting starts only once
-			// the Lerp has fully settled.
+			// A dot product within 0.00001 of 1 means the rotations match, so cutting starts once
+			// the Lerp has settled, even where rounding keeps it just short of 1.
 			if(Mathf.Abs(Quaternion.Dot(rootX.localRotation, Quaternion.Euler(laserRotationX))) >= limitIndicate && 
 			   Mathf.Abs(Quaternion.Dot(rootY.localRotation, Quaternion.Euler(laserRotationY))) >= limitIndicate){
 		    startLaserCut();

@@ -67,14 +67,14 @@ public class LerpPoint : MonoBehaviour {
 
 
 		} else {
-			// Both branches assign the same ends, so without randomPart the point always runs from
-			// A to B.
+			// Without randomPart the point runs from A to B, or from B to A when randomDirection
+			// picks the other way.
 			if(Random.value > 0.5f || !randomDirection){
 				positionA = pointA.position;
 				positionB = pointB.position;
 			} else {
-				positionB = pointB.position;
-				positionA = pointA.position;
+				positionB = pointA.position;
+				positionA = pointB.position;
 			}
 		}
 

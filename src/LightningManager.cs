@@ -35,7 +35,7 @@ public class LightningManager : MonoBehaviour {
 
 
 	private Transform lightningAudio;
-	private LightningSv2[] MainLightning;
+	private LightningSv2[] MainLightning = new LightningSv2[0];
 	
 
 	void Awake () {
@@ -114,11 +114,14 @@ public class LightningManager : MonoBehaviour {
 		//Creat Main and Second Lightnings
 		int currentArrayNum = Mathf.RoundToInt(Random.Range (0, MainLightning.Length));
 			
-		// With a target the bolt aims at it; otherwise it fires on its own settings.
-		if (target) {
-			MainLightning[currentArrayNum].AwakeLightning(target);
-		} else {
-			MainLightning[currentArrayNum].StartLightning();
+		// With a target the bolt aims at it; otherwise it fires on its own settings. With no main
+		// bolt prepared, the rest of the strike still plays.
+		if (MainLightning.Length > 0) {
+			if (target) {
+				MainLightning[currentArrayNum].AwakeLightning(target);
+			} else {
+				MainLightning[currentArrayNum].StartLightning();
+			}
 		}
 		// creatMainLightning is passed on.
 		secondLightning.creatOtherLightning (creatMainLightning);

@@ -88,6 +88,9 @@ public class LightningSv2 : MonoBehaviour
 				emitBum();
 			}
 
+		}else if(isLooped && animationTime > lifeTime){
+			// A looped bolt left alive after its run keeps counting through its delay.
+			animationTime += Time.deltaTime * animationSpeed;
 		}else{
 			return;
 		}

@@ -71,7 +71,7 @@ public class LockPart : MonoBehaviour {
 	public void rotate () {
 		// Multiplying deltaTime by 60 keeps the speed per 60 fps frame roughly the same at any
 		// frame rate.
-		cursor.localEulerAngles += new Vector3(0, 0, rotationSpeed*rotationSpeedRandom*Time.deltaTime*60);
+		cursor.localEulerAngles += new Vector3(0, 0, rotationSpeed*Time.deltaTime*60);
 	}
 
 	public void reactive () {

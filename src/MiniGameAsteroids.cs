@@ -109,6 +109,8 @@ public class MiniGameAsteroids : MonoBehaviour {
 		UpdateGUIScore();
 
 
+		// A wave loop left from the last game, still in its wave or its wait, ends here.
+		StopAllCoroutines();
 		StartCoroutine(SpawnWaves());
 	}
 

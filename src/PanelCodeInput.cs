@@ -105,8 +105,8 @@ public class PanelCodeInput : MonoBehaviour
                 isFull++;
             }
         }
-        // The check runs at exactly five filled slots, regardless of how many slots btnFinal has.
-        if(isFull == 5){
+        // The check runs once every slot in btnFinal is filled.
+        if(isFull == btnFinal.Length){
             checkCode();
         }
     }

@@ -13,7 +13,7 @@ public class PowerSlope : MonoBehaviour
         public Renderer oRenderer;
         public Vector4 oriColor = Color.gray;
         public Vector4 minColor = Color.black;
-        public string colorType = "_MainTex";
+        public string colorType = "_Color";
         public void Initiate()
         {
             oriColor = oRenderer.material.GetColor(colorType);

@@ -25,15 +25,16 @@ public class SplineBuilder {
 	}
 
 	/// <summary>
-	/// Sums chord lengths. For 5 open points it adds pts[1]–pts[2], pts[2]–pts[3] and
-	/// pts[3]–pts[4].
+	/// Sums chord lengths from zero. For 5 open points it adds pts[1]–pts[2] and pts[2]–pts[3],
+	/// the sections the curve runs through.
 	/// </summary>
 	public void calculateTotalDistance() {
+		totalDist = 0;
 		for(int i = 0; i < pts.Length; i++) {
 			if(isLooped) {
 				if(i > pts.Length - 3)
 					continue;
-			} else if(i == 0 || i > pts.Length - 2) {
+			} else if(i == 0 || i > pts.Length - 3) {
 				continue;
 			}
 			totalDist += Vector3.Distance(pts[i],pts[i+1]);

@@ -35,11 +35,13 @@ public class SwitchersMultiple : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Expects switcherCounter below requiredSwitcherID.Length; a further call after the sequence
-	/// is complete indexes past the array end.
+	/// Once the sequence is complete, further switchers change nothing until it is reset.
 	/// </summary>
 	public void switcherOn (int switcherID)
 	{
+		if (switcherCounter == requiredSwitcherID.Length)
+			return;
+
 		//check if in right order
 		if (requiredSwitcherID[switcherCounter] == switcherID)
 		{

@@ -24,10 +24,10 @@ public class TriggedObjects : MonoBehaviour {
 	
 	void TriggerExit(Transform tToRemove) {
 		removeTransform(tToRemove);
-		// Inactive entries are pruned only when a Player-tagged object leaves.
+		// Inactive or destroyed entries are pruned only when a Player-tagged object leaves.
 		if(tToRemove.transform.tag == "Player") {
 			for(int i = 0; i < triggerObjects.Length; i++) {
-				if(!triggerObjects[i].gameObject.active) {
+				if(!triggerObjects[i] || !triggerObjects[i].gameObject.active) {
 					// The step back to i stops the entry that shifts into slot i from being
 					// skipped.
 					triggerObjects = (Transform[])DynamicArray.RemoveItemInArray(triggerObjects,i);

@@ -24,8 +24,8 @@ public class TriggerColliderAddForce : MonoBehaviour {
 	void Awake() {
 		tcp = GetComponent<TriggerColliderParent>();
 		rigs = GetComponent<TriggedObjects>();
-		// The box collider's local center is added to the transform position when working out
-		// which side of the zone a body is on.
+		// The box collider's local center, taken through the transform, gives the zone's middle
+		// when working out which side of the zone a body is on.
 		center += GetComponent<BoxCollider>().center;
 	}
 
@@ -65,7 +65,7 @@ public class TriggerColliderAddForce : MonoBehaviour {
     {
         // This vector runs from the collider center to the target. Its sign along each chosen
         // local axis makes bodies on either side move away from the center.
-        Vector3 pushDirection = (target.position - (transform.position + center));
+        Vector3 pushDirection = (target.position - transform.TransformPoint(center));
         Vector3 push = Vector3.zero;
         Vector3 pushy = Vector3.zero;
         Vector3 pushz = Vector3.zero;

@@ -554,10 +554,12 @@ public class computerCodeEnter : MonoBehaviour{
 			}
 
 			enterPasscodeText.text = "";
-			// Unlike the other labels, the second-side texts are used without a null check here.
-			enterPasscodeText2.text = "";
 			enteredPassCodetext.text = "";
-			enteredPassCodetext2.text = "";
+
+			if(lockedText2 != null){
+				enterPasscodeText2.text = "";
+				enteredPassCodetext2.text = "";
+			}
 
 			doorState = 3;
 			
@@ -607,9 +609,12 @@ public class computerCodeEnter : MonoBehaviour{
 			}
 
 			enterPasscodeText.text = "";
-			enterPasscodeText2.text = "";
 			enteredPassCodetext.text = "";
-			enteredPassCodetext2.text = "";
+
+			if(lockedText2 != null){
+				enterPasscodeText2.text = "";
+				enteredPassCodetext2.text = "";
+			}
 			
 			doorState = 6;
 			

@@ -763,7 +763,8 @@ public class mainMenu : MonoBehaviour
 
     public void fcBackButton()
     {
-        if (ifButtonIsInUse())
+        // With a modal open, back is left to fcNo, which closes the modal and sets the page.
+        if (ifButtonIsInUse() || modalWindow)
         {
             return;
         }

@@ -239,8 +239,10 @@ public class mainUIcontroll : MonoBehaviour {
 			buttonContinue.SetActive (true);
 			buttonMainMenu.SetActive (true);
 			
-			// Remembers the selection so that unpausing can restore it.
-			lastIngameSelectedButton = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+			// Remembers the gameplay selection so that unpausing can restore it; a call while
+			// already paused, as fcNo makes, keeps it.
+			if (Time.timeScale > 0)
+				lastIngameSelectedButton = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
 			
 			// The selection is set twice, so the continue button becomes selected even if it was
 			// already the current selection.

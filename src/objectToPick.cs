@@ -135,7 +135,8 @@ public class objectToPick : MonoBehaviour
         // The short delay lets a pick-up in the same moment set inHand first, so the icon is not
         // shown for a held object.
         yield return new WaitForSeconds(0.1f);
-        if(inHand == 0)
+        // A player who left in the meantime gets no icon.
+        if(inHand == 0 && canPick == 1)
         button.SetActive(true);
     }
 

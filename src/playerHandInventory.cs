@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Keeps picked-up items as children of this transform. inventoryIndex selects the one shown, and
-/// while switchingInventoryObject is true, selection, pickup and placement are ignored.
+/// while switchingInventoryObject is true, selection, pickup, put-down and placement are ignored.
 /// </summary>
 public class playerHandInventory : MonoBehaviour
 {
@@ -224,9 +224,10 @@ public class playerHandInventory : MonoBehaviour
         {
             inventoryObjectNameMiddle = ltLoad.ltl.fcGT("empty_inventory");
         }
-        if (myArrayListInventory[inventoryIndex] != null)
+        if (myArrayListInventory.Count > 0 && myArrayListInventory[inventoryIndex] != null)
         {
-            if (inventoryIndex > 0)
+            // A neighbour slot that fcLoadInventory has not filled yet reads as empty for now.
+            if (inventoryIndex > 0 && myArrayListInventory[inventoryIndex - 1] != null)
             {
                 myArrayListInventory[inventoryIndex - 1].gameObject.SetActive(true);
                 myObjectToPick = myArrayListInventory[inventoryIndex - 1].GetComponent<objectToPick>();
@@ -237,7 +238,7 @@ public class playerHandInventory : MonoBehaviour
             {
                 inventoryObjectNameBackward = ltLoad.ltl.fcGT("empty_inventory");
             }
-            if ((inventoryIndex + 1) <= myArrayListInventory.Count - 1)
+            if ((inventoryIndex + 1) <= myArrayListInventory.Count - 1 && myArrayListInventory[inventoryIndex + 1] != null)
             {
                 myArrayListInventory[inventoryIndex + 1].gameObject.SetActive(true);
                 myObjectToPick = myArrayListInventory[inventoryIndex + 1].GetComponent<objectToPick>();
@@ -260,7 +261,7 @@ public class playerHandInventory : MonoBehaviour
         }
         // The selected item becomes inventoryObject, which put-down, placement and fcSetHoldPoint
         // act on.
-        if (myArrayListInventory[inventoryIndex] != null)
+        if (myArrayListInventory.Count > 0 && myArrayListInventory[inventoryIndex] != null)
         {
             inventoryCount = myArrayListInventory.Count;
             if (inventoryCount > 0)
@@ -448,13 +449,14 @@ public class playerHandInventory : MonoBehaviour
 
     public void fcPutAwayObjectFromInventory()
     {
-        if (myArrayListInventory.Count > 0)
+        // A press during a switch is ignored, as the held item is not settled yet.
+        if (myArrayListInventory.Count > 0 && !switchingInventoryObject)
         {
-            switchingInventoryObject = true;
             // The item is only put down while canPutObjectDown is 1, which the fcCanPutObjectDown
             // message controls.
             if (canPutObjectDown == 1)
             {
+                switchingInventoryObject = true;
                 fcPutItDown();
             }
         }

@@ -143,7 +143,7 @@ public class qualitySettings : MonoBehaviour {
 		foreach (Light light in sceneLights)
 		{
 			
-			// Negative values leave lights untouched; 1 and 2 both force per-vertex lighting.
+			// Negative values leave lights untouched; 1 forces per-vertex and 2 per-pixel lighting.
 			if (lightingQuality == 0) {
 				
 				light.enabled = false;
@@ -157,7 +157,7 @@ public class qualitySettings : MonoBehaviour {
 				}
 				
 				if (lightingQuality == 2){ 
-					light.renderMode =  LightRenderMode.ForceVertex;
+					light.renderMode =  LightRenderMode.ForcePixel;
 				}
 
 				// Shadow values outside 0 to 2 keep each light's current shadow setting.

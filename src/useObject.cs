@@ -145,7 +145,8 @@ public class useObject : MonoBehaviour
     void fcMakeDestinationPlaceIsInteractive(int _active)
     {
         destinationPlaceIsInteractive = _active;
-        if (destinationPlaceIsInteractive == 1)
+        // An occupied spot shows no button, as on trigger enter.
+        if (destinationPlaceIsInteractive == 1 && objectOnPlace == 0)
         {
             button.SetActive(true);
             canPutObject = 1;
@@ -154,10 +155,11 @@ public class useObject : MonoBehaviour
 
     /// <summary>
     /// Places inventoryObject directly, bypassing the player's inventory. inventoryObject must
-    /// already be set.
+    /// already be set; its index is kept for the save, as fcUseObject keeps it.
     /// </summary>
     public void fcAttachObjectOnPlace()
     {
+        fcFindIndexOfObjectInArray();
         button.SetActive(false);
         objectOnPlace = 1;
         destinationPlaceIsInteractive = 0;

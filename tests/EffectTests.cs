@@ -204,10 +204,11 @@ public class EffectTests : HostTest
 
     static GeneratorSmall Generator(Transform parent, string name, float x, bool fuseOnStart)
     {
+        // The fuse socket stands before its generator in the level, so it loads first.
+        useObject slot = Scenes.Child(name + "FuseSlot", parent, false).AddComponent<useObject>();
         GeneratorSmall g = Scenes.Child(name, parent, false).AddComponent<GeneratorSmall>();
         g.transform.localPosition = new Vector3(x, 0f, 0f);
         g.isFusePluggedOnStart = fuseOnStart;
-        useObject slot = Scenes.Child("fuseSlot", g.transform, false).AddComponent<useObject>();
         slot.saveRoot = g.transform;
         slot.destinationPoint = Child("socket", slot.transform).transform;
         if (fuseOnStart)
@@ -215,11 +216,13 @@ public class EffectTests : HostTest
             slot.inventoryObject = Child("fuse", parent).transform;
             slot.inventoryObject.localPosition = new Vector3(x, 0f, 1f);
             EngineHost.Fill(slot.inventoryObject.gameObject.AddComponent<objectToPick>());
+            // The socket takes either of two fuses; the one plugged at start is the second.
+            slot.objectFromInventoryForPlace = new[] { Child("otherFuse", parent).transform, slot.inventoryObject };
         }
         else
         {
             // A socket the player puts the fuse on, as job 28 places an item.
-            slot.transform.localPosition = new Vector3(0f, 1.99f, 1.5f);
+            slot.transform.localPosition = new Vector3(x, 1.99f, 1.5f);
             slot.destinationPlaceIsInteractive = 1;
             slot.objectFromInventoryForPlace = new[] { PlayerTests.Item(parent, "fuse", x).transform };
             slot.button = Child("button", slot.transform);
@@ -289,6 +292,7 @@ public class EffectTests : HostTest
         StartLevel(build);
         Assert.Equal(1, g.generatorON);
         Assert.Equal(1, g.OnGeneratorOn.GetComponent<EventSpy>().count);
+        Assert.Equal("fuse", g.fuseOnPlace.GetComponent<useObject>().inventoryObject.name);
         Assert.Equal(1, g.fuseOnPlace.GetComponent<useObject>().inventoryObject.GetComponent<objectToPick>().objectOnPlace);
         Assert.Equal(1, spare.generatorON);
         Assert.True(spare.btnCanvasOnOff.activeSelf);
@@ -417,11 +421,17 @@ public class EffectTests : HostTest
     [Fact]
     public void LightningStrikesItsTargetFromThePoolAddsSecondaryBoltsAndFades()
     {
-        LightningManager manager = null;
+        LightningManager manager = null, bare = null;
         StartLevel(root =>
         {
             GameObject holder = Child("electric", root.transform);
             Prefabs(holder.transform);
+            GameObject only = Scenes.Child("secondaryOnly", holder.transform, false);
+            bare = only.AddComponent<LightningManager>();
+            Set(bare, "creatMainLightning", false);
+            Set(bare, "spawnPoint", Child("spawn", only.transform).transform);
+            Set(bare, "secondLightning", Secondary(only.transform));
+            only.SetActive(true);
             GameObject go = Scenes.Child("manager", holder.transform, false);
             manager = go.AddComponent<LightningManager>();
             Set(manager, "l_typeMain", LightningType.Strike);
@@ -450,6 +460,21 @@ public class EffectTests : HostTest
         EngineHost.Run(0.4f);
         Assert.Empty(manager.GetComponentsInChildren<LightningSv2>());
         Assert.Equal(-1f, arc.startTime);
+
+        // Without main bolts a strike plays its secondary bolt alone.
+        bare.emitOneTime();
+        Assert.Single(bare.GetComponentsInChildren<LightningSv2>());
+
+        // A looped bolt that is neither destroyed nor deactivated starts again after its delay.
+        LightningSv2 looped = BoltPrefab("looped", false).GetComponent<LightningSv2>();
+        looped.destroyOnEnd = false;
+        looped.isLooped = true;
+        looped.minDelayTime = looped.maxDelayTime = 0.2f;
+        looped.StartLightning();
+        EngineHost.Run(0.4f);
+        Assert.True(looped.animationTime > looped.lifeTime);
+        EngineHost.Run(0.2f);
+        Assert.True(looped.animationTime < looped.lifeTime);
         NoErrors();
     }
 
@@ -628,6 +653,9 @@ public class EffectTests : HostTest
         flame[0].position = new Vector3(1f, 0f, 2f);
         fire.effects[0].SetParticles(flame, 1);
         fire.gameObject.SetActive(true);
+        Time.timeScale = 0f;
+        EngineHost.Step();
+        Time.timeScale = 1f;
         EngineHost.Run(0.5f);
         fire.effects[0].GetParticles(flame);
         Assert.InRange(flame[0].position.x, 0f, 0.1f);

@@ -35,10 +35,13 @@ public class HelperTests : HostTest
             second.withNumber = true;
             second.fromNumber = 1;
             second.toNumber = 3;
-            second.startNumberDelay = 0.1f;
+            second.startNumberDelay = 0.3f;
             second.dotCount = 2;
             second.dotTime = 0.1f;
-            intro.textPart = new[] { first, second };
+            IntroTextPart third = Part(intro.transform, "ui_locked");
+            third.withNumber = true;
+            third.toNumber = 2;
+            intro.textPart = new[] { first, second, third };
             intro.fadeout = Scenes.Child("fade", root.transform, false).AddComponent<IntroFadeout>();
             intro.fadeout.introText = new[] { label };
             intro.fadeout.fadeoutSpeed = 2f;
@@ -62,16 +65,21 @@ public class HelperTests : HostTest
         Assert.Equal("_", cursor.mainLabel.text);
         Assert.True(cursor.blikSound.isPlaying);
         var shown = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < 100 && text.mainLabel.color.a == 1f; i++)
+        var at = new System.Collections.Generic.List<float>();
+        for (int i = 0; i < 200 && text.mainLabel.color.a == 1f; i++)
         {
             EngineHost.Step();
-            if (shown.LastOrDefault() != text.mainLabel.text) shown.Add(text.mainLabel.text);
+            if (shown.LastOrDefault() != text.mainLabel.text) { shown.Add(text.mainLabel.text); at.Add(Time.time); }
         }
         Assert.True(text.canvasIntro.activeSelf);
         Assert.Equal(1080 / 21, text.mainLabel.fontSize);
         Assert.Equal(new[] { "L", "Lo", "Loc", "Lock", "Locke", "Locked" }, shown.Skip(shown.IndexOf("L")).Take(6));
         Assert.Equal(new[] { "Locked\n\nOpened 1 %", "Locked\n\nOpened 2 %", "Locked\n\nOpened 3 %", "Locked\n\nOpened 3 %  .", "Locked\n\nOpened 3 %  .  ." },
-            shown.Skip(shown.IndexOf("Locked\n\nOpened 1 %")));
+            shown.Skip(shown.IndexOf("Locked\n\nOpened 1 %")).Take(5));
+        // The count waits its start delay once, though it starts from 1, and a part without dots
+        // counts to its end before the fade.
+        Assert.InRange(at[shown.IndexOf("Locked\n\nOpened 2 %")] - at[shown.IndexOf("Locked\n\nOpened 1 %")], 0.3f, 0.45f);
+        Assert.Equal("Locked\n\nOpened 3 %  .  .\n\nLocked 2 %", shown.Last());
         Assert.True(text.textPart[1].textCompete);
         EngineHost.Run(0.6f);
         Assert.Equal(string.Empty, text.mainLabel.text);
@@ -305,6 +313,12 @@ public class HelperTests : HostTest
         a.gameObject.SetActive(false);
         area.SendMessage("OnTriggerExit", Player.GetComponent<Collider>());
         Assert.Equal(new[] { b.transform }, list.triggerObjects);
+        // A body destroyed inside is dropped too.
+        area.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
+        UnityEngine.Object.Destroy(b.gameObject);
+        EngineHost.Step();
+        area.SendMessage("OnTriggerExit", Player.GetComponent<Collider>());
+        Assert.Empty(list.triggerObjects);
         NoErrors();
     }
 
@@ -322,6 +336,7 @@ public class HelperTests : HostTest
         lerp.pointB.position = new Vector3(4f, 0f, 0f);
         lerp.thePoint = Child("p", lerp.transform).transform;
         Set(lerp, "randomPart", false);
+        Set(lerp, "randomDirection", false);
         lerp.gameObject.SetActive(true);
         lerp.startLerpPoint(1f);
         EngineHost.Run(0.5f);
@@ -421,7 +436,7 @@ public class HelperTests : HostTest
         Vector3[] pts = { new Vector3(-1f, 0f, 0f), Vector3.zero, new Vector3(1f, 0f, 0f), new Vector3(1f, 1f, 0f), new Vector3(1f, 2f, 0f) };
         SplineBuilder spline = new SplineBuilder(pts);
         spline.calculateTotalDistance();
-        Assert.Equal(3f, spline.getTotalDistanc(), 4);
+        Assert.Equal(2f, spline.getTotalDistanc(), 4);
         Assert.True(spline.Interp(0f) == Vector3.zero);
         Assert.True(spline.Interp(0.5f) == new Vector3(1f, 0f, 0f));
         Assert.True(spline.Interp(1f) == new Vector3(1f, 1f, 0f));
@@ -430,7 +445,7 @@ public class HelperTests : HostTest
 
         BezierCurve curve = new GameObject("curve").AddComponent<BezierCurve>();
         curve.setBezierCurve(new[] { new Vector3(0f, -1f, 0f), Vector3.zero, new Vector3(0f, 2f, 0f), new Vector3(0f, 3f, 0f), new Vector3(0f, 4f, 0f) });
-        Assert.Equal(4f, curve.getTotalDistance(), 4);
+        Assert.Equal(3f, curve.getTotalDistance(), 4);
         Assert.Equal(3f, curve.getPointsCount());
         Assert.Equal(2f, curve.getDistanceInPoints(0.25f), 4);
         Assert.Equal(1f, curve.getDistanceInPoints(0.75f), 4);

@@ -60,6 +60,12 @@ public class MenuTests : HostTest
         Click("Play");
         Assert.Equal(Page.Play, m.currentPage);
         Assert.True(m.playScreen.activeSelf);
+        // With a dialog open, back only closes it.
+        Click("NewGame");
+        Input.Press("Cancel");
+        EngineHost.Run(0.2f);
+        Assert.Equal(Page.Play, m.currentPage);
+        Assert.False(m.modalWindow);
         Input.Press("Cancel");
         EngineHost.Run(0.2f);
         Assert.Equal(Page.Main, m.currentPage);

@@ -116,6 +116,12 @@ public class MiniGameTests : HostTest
         Assert.True(rock == null);
         Assert.Equal(100, PlayerPrefs.GetInt("highScore2"));
         Assert.EndsWith("300\n200\n100\n", game.scoreListText.text);
+
+        // A new game started while the last wave still runs has one wave loop: its first rock
+        // only, within a second.
+        game.startGame();
+        EngineHost.Run(1.1f);
+        Assert.Single(Flying());
     }
 
     [Fact]

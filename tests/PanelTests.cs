@@ -11,11 +11,11 @@ public class PanelTests : HostTest
 
     // ---- code panel --------------------------------------------------------------------------
 
-    static PanelCodeInput CodePanel(Transform parent)
+    static PanelCodeInput CodePanel(Transform parent, int slots = 5)
     {
         GameObject go = Scenes.Child("codePanel", parent, false);
         PanelCodeInput panel = go.AddComponent<PanelCodeInput>();
-        panel.btnFinal = Enumerable.Range(1, 5).Select(i =>
+        panel.btnFinal = Enumerable.Range(1, slots).Select(i =>
         {
             CodeInputRemove slot = Add<CodeInputRemove>("slot" + i, go.transform);
             slot.idRequired = i;
@@ -84,6 +84,14 @@ public class PanelTests : HostTest
         Assert.True(panel.isDone);
         Assert.Equal(1, Count(panel.onCodeCorrectT[0]));
         Assert.False(panel.transform.Find("digit3").gameObject.activeSelf);
+
+        // A panel of six slots checks its code once all six are filled.
+        PlayerPrefs.SetInt("continuePlayData", 0);
+        StartLevel(root => panel = CodePanel(root.transform, 6));
+        Press(panel, 1, 2, 3, 4, 5);
+        Assert.False(panel.btnFinal[4].isEmpty);
+        Press(panel, 6);
+        Assert.True(panel.isDone);
         NoErrors();
     }
 
@@ -106,6 +114,7 @@ public class PanelTests : HostTest
             color.unlockPart.gameObject.AddComponent<MeshRenderer>();
             ring.lockPartColor = new[] { color };
             ring.cursor = Child("cursor", ring.transform).transform;
+            ring.rotationSpeedRandom = 0f;
             ring.uiTextStatus = Add<Text>("status", ring.transform);
             return ring;
         }).ToArray();
@@ -135,7 +144,7 @@ public class PanelTests : HostTest
         Assert.Equal("Level 1: Locked", l.lPart[0].uiTextStatus.text);
         float before = l.lPart[0].cursor.localEulerAngles.z;
         EngineHost.Step();
-        Assert.NotEqual(before, l.lPart[0].cursor.localEulerAngles.z);
+        Assert.Equal((before + 300f * Time.deltaTime) % 360f, l.lPart[0].cursor.localEulerAngles.z, 2);
 
         ClickRing(l, 0, 100f);
         Assert.True(l.lPart[0].isOnPosition);
@@ -332,6 +341,8 @@ public class PanelTests : HostTest
         s.switcherOn(1);
         s.switcherOn(2);
         Assert.Equal(1, Count(s.OnSwitchersOn));
+        s.switcherOn(1);
+        Assert.Equal(1, Count(s.OnSwitchersOff));
         s.setAllSwitchersOff();
         Assert.Equal(1, Count(s.OnPowerDown));
         Assert.Equal(2, Count(s.OnSwitchersOff));
@@ -499,6 +510,8 @@ public class PanelTests : HostTest
         EngineHost.Run(1.3f);
         Assert.Equal(computerCodeEnter.doorStateEnum.Closed, door.currDoorState);
 
+        // A terminal with one side only has no second-side labels.
+        door.lockedText2 = door.enterPasscodeText2 = door.enteredPassCodetext2 = null;
         door.SendMessage("fcForceClosedDoor", 1);
         Assert.Equal("Forced closed", door.lockedText.text);
         door.fcEnterCode("1");

@@ -216,7 +216,8 @@ public class PlayerTests : HostTest
     public void TheWheelAndSelectHorizontalChangeTheHeldItemAndTheNames()
     {
         objectToPick first = null, second = null;
-        StartStanding(root => { first = Item(root.transform, "ui_locked"); second = Item(root.transform, "ui_opened", 0.6f); });
+        Action<GameObject> build = root => { second = Item(root.transform, "ui_opened", 0.6f); first = Item(root.transform, "ui_locked"); };
+        StartStanding(build);
         PickUp(first);
         Aim(second.transform.position);
         PickUp(second);
@@ -238,7 +239,39 @@ public class PlayerTests : HostTest
         Input.SetAxis("SelectHorizontal", 1f);
         Input.Press("SelectHorizontal");
         EngineHost.Run(0.6f);
+        Input.SetAxis("SelectHorizontal", 0f);
         Assert.Equal(1, hand.inventoryIndex);
+        Assert.True(second.gameObject.activeSelf);
+
+        // Saved and loaded, each item fills its slot, the selected one here before its neighbour.
+        GameObject.Find("sceneRoot/saveSystem/point1").SendMessage("OnTriggerEnter", PlayerCollider);
+        StartLevel(build, 0.5f);
+        hand = GameObject.FindWithTag("playerInventory").GetComponent<playerHandInventory>();
+        Assert.Equal(1, hand.inventoryIndex);
+        Assert.Same(hand.transform, first.transform.parent);
+        Assert.True(second.gameObject.activeSelf);
+        Assert.Equal("Locked", Ui.inventoryBackText.text);
+
+        // A throw the put-down message holds back leaves selection free.
+        hand.SendMessage("fcCanPutObjectDown", (object)0);
+        Input.Press("Throw");
+        EngineHost.Step();
+        hand.SendMessage("fcCanPutObjectDown", 1);
+        Assert.Same(hand.transform, second.transform.parent);
+        Input.SetAxis("Mouse ScrollWheel", -0.1f);
+        EngineHost.Step();
+        Input.SetAxis("Mouse ScrollWheel", 0f);
+        EngineHost.Run(0.6f);
+        Assert.Equal(0, hand.inventoryIndex);
+
+        // A second throw before the hand has settled drops nothing more.
+        Input.Press("Throw");
+        EngineHost.Run(0.04f);
+        Input.Press("Throw");
+        EngineHost.Step();
+        Assert.NotSame(hand.transform, first.transform.parent);
+        EngineHost.Run(0.6f);
+        Assert.Same(hand.transform, second.transform.parent);
         Assert.True(second.gameObject.activeSelf);
         NoErrors();
     }

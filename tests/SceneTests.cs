@@ -95,7 +95,7 @@ public class SceneTests : HostTest
         Assert.True(q.mainCamera.hdr);
         Assert.Equal(RenderingPath.DeferredShading, q.mainCamera.renderingPath);
         Assert.True(off.enabled);
-        Assert.Equal(LightRenderMode.ForceVertex, off.renderMode);
+        Assert.Equal(LightRenderMode.ForcePixel, off.renderMode);
         Assert.Equal(LightShadows.Hard, off.shadows);
         Assert.Null(wall.GetComponent<MeshRenderer>().material.GetTexture("_BumpMap"));
         NoErrors();

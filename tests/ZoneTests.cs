@@ -151,12 +151,16 @@ public class ZoneTests : HostTest
         EngineHost.Run(1f);
         Assert.True(body.IsSleeping());
 
+        // In long mode the exit may come from a collider on a child of the player.
+        GameObject feet = Scenes.Child("feet", Player.transform);
+        feet.tag = "Player";
+        feet.AddComponent<SphereCollider>().isTrigger = true;
         sleep.disabelPlayerSleep = false;
         area.SendMessage("OnTriggerEnter", PlayerCollider);
         body.AddForce(Vector3.zero);
         EngineHost.Run(1.5f);
         Assert.False(body.IsSleeping());
-        area.SendMessage("OnTriggerExit", PlayerCollider);
+        area.SendMessage("OnTriggerExit", feet.GetComponent<Collider>());
         EngineHost.Run(0.1f);
         Assert.True(body.IsSleeping());
         NoErrors();

@@ -256,6 +256,7 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.methodName == methodName) c.Stop(); });
         public void StopCoroutine(IEnumerator routine) => EngineHost.coroutines.ForEach(c => { if (c.owner == this && c.root == routine) c.Stop(); });
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
+        public void StopAllCoroutines() => EngineHost.coroutines.ForEach(c => { if (c.owner == this) c.Stop(); });
 
         public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = -1f });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.invokes.Add(new EngineHost.InvokeEntry { owner = this, method = methodName, at = Time.time + time, rate = repeatRate });
