@@ -312,7 +312,9 @@ public class Decompression : MonoBehaviour {
 			
 			for (int i = 0; i < triggedObjects.triggerObjects.Length; i++) {
 				// Every body listed in the trigger gets force each physics step while the stream
-				// runs.
+				// runs; one destroyed inside sends no exit and is passed over.
+				if (!triggedObjects.triggerObjects [i])
+					continue;
 				calculateApplyForce (triggedObjects.triggerObjects [i], ForceMode.Acceleration);
 			}
 
@@ -320,7 +322,7 @@ public class Decompression : MonoBehaviour {
 			// A Player in the trigger sets the full shakeMaxValue; distance is not used.
 			for (int i = 0; i < triggedObjects.triggerObjects.Length; i++) {
 				
-				if(triggedObjects.triggerObjects[i].tag == "Player"){
+				if(triggedObjects.triggerObjects[i] && triggedObjects.triggerObjects[i].tag == "Player"){
 					float shake = shakeMaxValue;
 					CameraShake.setCameraShakeImpulseValue(shake);
 					

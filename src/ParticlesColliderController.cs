@@ -82,6 +82,9 @@ public class ParticlesColliderController : MonoBehaviour
 		//Goes through all triggered objects
 		for (int i = 0; i < triggedObjects.triggerObjects.Length; i++)
 		{
+			// A body destroyed inside sends no exit, so its entry is passed over.
+			if (!triggedObjects.triggerObjects[i])
+				continue;
 			calculateApplyForce(triggedObjects.triggerObjects[i], ForceMode.VelocityChange);
 
 		}

@@ -33,6 +33,9 @@ public class TriggerColliderAddForce : MonoBehaviour {
 
         //PUSH OBJECT WITH RIGIDBODY
 		for(int i = 0; i < rigs.triggerObjects.Length; i++) {
+            // A body destroyed inside sends no exit, so its entry is passed over.
+            if (!rigs.triggerObjects[i])
+                continue;
             Vector3 pushDirection = getPushDirection(rigs.triggerObjects[i]);
             objectToPick objectPick = rigs.triggerObjects[i].GetComponent<objectToPick>();
 

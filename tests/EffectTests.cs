@@ -359,6 +359,9 @@ public class EffectTests : HostTest
         Assert.True(crate.velocity.z > 2f);
         Assert.NotEqual(rest, cam.localPosition);
         Assert.InRange(cam.GetComponent<CameraShake>().impulse, 0.45f, 0.5f);
+        // A body destroyed inside sends no exit; the stream goes on without it.
+        UnityEngine.Object.Destroy(crate.gameObject);
+        EngineHost.Run(0.1f);
 
         area.SendMessage("OnTriggerExit", Player.GetComponent<Collider>());
         Player.GetComponent<Rigidbody>().isKinematic = true;
@@ -672,7 +675,7 @@ public class EffectTests : HostTest
             GameObject go = Scenes.Child("blast", root.transform, false);
             GameObject area = Child("area", go.transform);
             area.AddComponent<SphereCollider>().isTrigger = true;
-            area.AddComponent<TriggerColliderChild>().reactTags = new[] { "Player" };
+            area.AddComponent<TriggerColliderChild>().reactTags = new[] { "Player", "rigidBodyObject" };
             go.AddComponent<TriggedObjects>();
             blast = go.AddComponent<ParticlesColliderController>();
             blast.tCollider = area.transform;
@@ -685,6 +688,11 @@ public class EffectTests : HostTest
         });
         blast.startAnimation();
         Assert.True(blast.tCollider.GetComponent<SphereCollider>().enabled);
+        // A body destroyed inside sends no exit and stops no push.
+        Rigidbody crate = Add<Rigidbody>("crate", Root.transform);
+        crate.tag = "rigidBodyObject";
+        blast.tCollider.SendMessage("OnTriggerEnter", crate.gameObject.AddComponent<BoxCollider>());
+        UnityEngine.Object.Destroy(crate.gameObject);
         blast.tCollider.SendMessage("OnTriggerEnter", Player.GetComponent<Collider>());
         EngineHost.Step();
         Assert.True(Player.GetComponent<Rigidbody>().velocity.z < 0f);
@@ -692,5 +700,6 @@ public class EffectTests : HostTest
         EngineHost.Run(1.1f);
         Assert.False(blast.tCollider.GetComponent<SphereCollider>().enabled);
         Assert.Equal(51f, blast.tCollider.position.y, 3);
+        NoErrors();
     }
 }

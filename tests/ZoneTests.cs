@@ -116,6 +116,10 @@ public class ZoneTests : HostTest
         Rigidbody crate = Crate("crate", new Vector3(5.5f, 0.1f, 5f));
         Rigidbody item = Crate("item", new Vector3(4.5f, 0.1f, 5f));
         objectToPick pick = item.gameObject.AddComponent<objectToPick>();
+        // A body destroyed inside sends no exit and stops no push.
+        Rigidbody debris = Crate("debris", new Vector3(5.2f, 0.1f, 5f));
+        area.SendMessage("OnTriggerEnter", debris.GetComponent<Collider>());
+        UnityEngine.Object.Destroy(debris.gameObject);
         area.SendMessage("OnTriggerEnter", crate.GetComponent<Collider>());
         area.SendMessage("OnTriggerEnter", item.GetComponent<Collider>());
         UnityEngine.Object.Destroy(item);
@@ -123,7 +127,7 @@ public class ZoneTests : HostTest
         EngineHost.Run(0.2f);
         Assert.InRange(crate.transform.position.x, 7f, 7.6f);
         Assert.InRange(item.transform.position.x, 2.4f, 3f);
-        Assert.Equal(2, push.GetComponent<TriggedObjects>().triggerObjects.Length);
+        Assert.Equal(3, push.GetComponent<TriggedObjects>().triggerObjects.Length);
 
         EngineHost.Run(1f);
         Assert.False(push.gameObject.activeSelf);

@@ -124,7 +124,7 @@ namespace UnityEngine
             foreach (Component c in components) if (!c.destroyed) yield return c;
         }
 
-        public Component GetComponent(Type type) => AllComponents().FirstOrDefault(type.IsInstanceOfType);
+        public Component GetComponent(Type type) => destroyed ? throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.") : AllComponents().FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => AllComponents().OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => AllComponents().Where(type.IsInstanceOfType).ToArray();
