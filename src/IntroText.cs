@@ -75,7 +75,6 @@ public class IntroText : MonoBehaviour {
 				// The count still at fromNumber marks "not started", so the start delay applies once
 				// per part.
 				if(currNumber == textPart[currTextID].fromNumber) {
-					currNumber = textPart[currTextID].fromNumber;
 					yield return new WaitForSeconds(textPart[currTextID].startNumberDelay);
 				}
 				yield return new WaitForSeconds(textPart[currTextID].increaseNumberSpeed);

@@ -254,15 +254,13 @@ void FixedUpdate(){
 				line2D.SetVertexCount(vertexCount);	
 				}
 
-				float pos01Radius = cutRadius; 
-			
     			for(int i = 0; i < vertexCount; i++){ 
 					//Calculating X and Y Point for Mesh Curve
 					float is01 = ((float)i/(float)pointCount) * Mathf.PI * 2;
 
 					line2D.SetPosition(i, new Vector3(
-										Mathf.Cos(is01) * pos01Radius, 
-										Mathf.Sin(is01) * pos01Radius, 
+										Mathf.Cos(is01) * cutRadius, 
+										Mathf.Sin(is01) * cutRadius, 
 										0)); 
     			}
 

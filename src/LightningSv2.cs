@@ -182,8 +182,7 @@ public class LightningSv2 : MonoBehaviour
 		alpha = alphaCurve.Evaluate(Mathf.Lerp(0f,1,animationTime/lifeTime));
 		
 		Color tmpStartColor = Color.Lerp (lineColorStart, lineColorEnd, (animationTime/lifeTime));
-		float alphaStart = alpha;
-		Color startColor = new Color(tmpStartColor.r,tmpStartColor.g,tmpStartColor.b,alphaStart);
+		Color startColor = new Color(tmpStartColor.r,tmpStartColor.g,tmpStartColor.b,alpha);
 		
 		
 		float alphaEnd = alpha*endAlpha;

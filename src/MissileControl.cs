@@ -61,10 +61,9 @@ public class MissileControl : MonoBehaviour {
 		temP = sp.getnewPosition(t);
 		float toSub = 0;
         float distan = Vector3.Distance(temP, missile.position);
-        float dobaCesty123 = dobaCesty;
-        if(dobaCesty123 != 0)
+        if(dobaCesty != 0)
         {
-            toSub = distan / dobaCesty123;
+            toSub = distan / dobaCesty;
         }
 		if(toSub != 0)
 			t -= distanceT - distanceT / toSub;

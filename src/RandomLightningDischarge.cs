@@ -54,8 +54,7 @@ public class RandomLightningDischarge : MonoBehaviour {
 		float randomPosY = Random.Range( 0, b_collider.size.y)-b_collider.size.y/2;
 		float randomPosZ = Random.Range( 0, b_collider.size.z)-b_collider.size.z/2;
 		
-		Vector3 spawnPoint = b_collider.transform.TransformPoint(new Vector3(randomPosX,randomPosY,randomPosZ) + b_collider.center);
-		return spawnPoint;
+		return b_collider.transform.TransformPoint(new Vector3(randomPosX,randomPosY,randomPosZ) + b_collider.center);
 	}
 	
 }

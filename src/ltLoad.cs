@@ -129,13 +129,11 @@ public class ltLoad : MonoBehaviour
     {
         try
         {
-            string test = root.SelectSingleNode("localizableStrings/group/string[@id='" + id + "']/text").InnerText;
-            return test;
+            return root.SelectSingleNode("localizableStrings/group/string[@id='" + id + "']/text").InnerText;
         }
         catch (System.NullReferenceException e)
         {
-            string test = "Missing string (" + System.Convert.ToString(e) + ")";
-            return test;
+            return "Missing string (" + System.Convert.ToString(e) + ")";
         }
     }
 

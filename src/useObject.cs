@@ -77,8 +77,7 @@ public class useObject : MonoBehaviour
         fcFindIndexOfObjectInArray();
         button.SetActive(false);
         objectToUse = _objectToUse;
-        int _uno = 1;
-        objectToUse.SendMessage("fcObjectOnPlace", _uno);
+        objectToUse.SendMessage("fcObjectOnPlace", 1);
         objectToUse.parent = destinationPoint;
         objectToUse.transform.position = destinationPoint.position;
         objectToUse.transform.rotation = destinationPoint.rotation;
