@@ -56,7 +56,7 @@ public class ElectricLine : MonoBehaviour {
 				rnd = 0;
 			}
 			
-			line.SetPosition(i, Vector3.Lerp(Vector3.zero, endPoint.localPosition, (float)i / (float)(totalVertexCount - 1)) + new Vector3 (rnd2, rnd, 0));
+			line.SetPosition(i, Vector3.Lerp(Vector3.zero, endPoint.localPosition, (float)i / (totalVertexCount - 1)) + new Vector3 (rnd2, rnd, 0));
 		}
 		
 		

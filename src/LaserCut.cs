@@ -256,7 +256,7 @@ void FixedUpdate(){
 
     			for(int i = 0; i < vertexCount; i++){ 
 					//Calculating X and Y Point for Mesh Curve
-					float is01 = ((float)i/(float)pointCount) * Mathf.PI * 2;
+					float is01 = ((float)i/pointCount) * Mathf.PI * 2;
 
 					line2D.SetPosition(i, new Vector3(
 										Mathf.Cos(is01) * cutRadius, 
@@ -277,7 +277,7 @@ void FixedUpdate(){
 					
 					// UVs repeat every quarter of the circle and rise then fall 0-1-0 within each
 					// quarter.
-					float u = (float)i/(float)pointCount % segmentCount;
+					float u = (float)i/pointCount % segmentCount;
 					if(vertexCount == i){  
 						u = pos01 % segmentCount;
 					}

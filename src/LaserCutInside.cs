@@ -20,7 +20,7 @@ void fcExucuteFunctions(){
 
 			for (int u = 0; u < pointCount[i]; u++) {
 
-				float is01 = ((float)u/(float)pointCount[i]) * Mathf.PI * 2;
+				float is01 = ((float)u/pointCount[i]) * Mathf.PI * 2;
     					//Calculating X and Y Point for Mesh Curve
 					lines[i].SetPosition(u, new Vector3(
 							  					Mathf.Cos(is01) * lRadius[i], 
@@ -29,7 +29,7 @@ void fcExucuteFunctions(){
 
 							float segmentCount = 0.25f; 
 							
-							float is01U = ((float)u/(float)pointCount[i]) % segmentCount;
+							float is01U = ((float)u/pointCount[i]) % segmentCount;
 							
 							
 							float uv = is01U/segmentCount;

@@ -35,7 +35,7 @@ public class LightningStrike : MonoBehaviour {
 		// reads full for most of the first half and zero for the second.
 		alpha = Mathf.Lerp(0, 1, Mathf.Sin((lTime - 0.5f) * 1/3f * Mathf.PI) * 2);
 		
-		line.SetColors(new Color(lineColor.r, lineColor.g, lineColor.b, alpha), new Color(lineColor.r, lineColor.g, lineColor.b, Mathf.Lerp(0, alpha, lTime / (1))));
+		line.SetColors(new Color(lineColor.r, lineColor.g, lineColor.b, alpha), new Color(lineColor.r, lineColor.g, lineColor.b, Mathf.Lerp(0, alpha, lTime)));
 		
 		// Lerp clamps lTime at 1, so the bolt reaches the end within the first tenth of a cycle
 		// and then holds.

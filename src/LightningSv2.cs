@@ -202,8 +202,8 @@ public class LightningSv2 : MonoBehaviour
 		
 		// The small 0.0001 nudge keeps sampling inside the cell; the 0.75 start row matches a 4
 		// row sheet.
-		line.material.mainTextureOffset = new Vector2(1.0f/ (float)tiltX * horizonzalIndex + 0.0001f, 0.75f - (1.0f / (float)tiltY)*verticalIndex);
-		line.material.mainTextureScale = new Vector2(1.0f/ (float)tiltX, 1.0f / (float)tiltY);
+		line.material.mainTextureOffset = new Vector2(1.0f/ tiltX * horizonzalIndex + 0.0001f, 0.75f - (1.0f / tiltY)*verticalIndex);
+		line.material.mainTextureScale = new Vector2(1.0f/ tiltX, 1.0f / tiltY);
 		
 		
 	}
@@ -216,7 +216,7 @@ public class LightningSv2 : MonoBehaviour
 		points = new Vector3[count];
 		
 		for(int i = 0; i < count; i++){
-			points[i] = Vector3.Lerp(Vector3.zero,line.transform.InverseTransformPoint(currEndPosition),((float)i) / (float)(count - 1) );
+			points[i] = Vector3.Lerp(Vector3.zero,line.transform.InverseTransformPoint(currEndPosition),(float)i / (count - 1) );
 		}		
 	}
 

@@ -30,7 +30,7 @@ public class TriggedObjects : MonoBehaviour {
 				if(!triggerObjects[i] || !triggerObjects[i].gameObject.active) {
 					// The step back to i stops the entry that shifts into slot i from being
 					// skipped.
-					triggerObjects = (Transform[])DynamicArray.RemoveItemInArray(triggerObjects,i);
+					triggerObjects = DynamicArray.RemoveItemInArray(triggerObjects,i);
 					i--;
 				}
 			}
@@ -51,13 +51,13 @@ public class TriggedObjects : MonoBehaviour {
 		if(findTransform(tToAdd)) 
 			return;
 
-		triggerObjects = (Transform[])DynamicArray.AddItemToArray(triggerObjects,tToAdd);
+		triggerObjects = DynamicArray.AddItemToArray(triggerObjects,tToAdd);
 	}
 
 	public void removeTransform(Transform tToRemove) {
 		for(int i = 0; i < triggerObjects.Length; i++) {
 			if(tToRemove == triggerObjects[i]) {
-				triggerObjects = (Transform[])DynamicArray.RemoveItemInArray(triggerObjects,i);
+				triggerObjects = DynamicArray.RemoveItemInArray(triggerObjects,i);
 				break;
 			}
 		}

@@ -20,7 +20,7 @@ public class TriggerColliderChild : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
     {
         // Only non-kinematic rigidbodies are reported.
-        if (! (Rigidbody) other.gameObject.GetComponent(typeof(Rigidbody))){ return; }
+        if (!other.gameObject.GetComponent(typeof(Rigidbody))){ return; }
 
         if (((Rigidbody)other.gameObject.GetComponent(typeof(Rigidbody))).isKinematic){ return; }
 
