@@ -343,7 +343,7 @@ using UnityEngine;
 				CurrentTargetSpeed = ForwardSpeed;
 			}
 
-			if (currCrouch != 0)
+			if (currCrouch != CrouchStatus.Stand)
 			{
 				CurrentTargetSpeed = CurrentTargetSpeed / RunMultiplier;
 				m_Running = false;
@@ -511,7 +511,7 @@ using UnityEngine;
 				}
 				// cos goes below 0 after the midpoint; Lerp clamps t, so the jump height then
 				// stays at oriHeight.
-				jumpCrouchT = Mathf.Cos(jumpCrouchT * jumpTimeSetV * 3.1415927f);
+				jumpCrouchT = Mathf.Cos(jumpCrouchT * jumpTimeSetV * Mathf.PI);
 			}
 
 			float crouchHeight = Mathf.Lerp(oriHeight, oriHeight /3*2 , crouchingTime);
