@@ -25,18 +25,18 @@ public class BezierCurve : MonoBehaviour {
 		int start = Mathf.Min(Mathf.FloorToInt(t*i),i-1) + 1;
 
 
-		// Example with 5 points: i = 2. At t = 0.75, start = 2 and obdcta = 0.5, so the result is
+		// Example with 5 points: i = 2. At t = 0.75, start = 2 and sectionPart = 0.5, so the result is
 		// half of pts[2]→pts[3] plus pts[1]→pts[2].
-		float dotex = 1f/i;
+		float sectionSize = 1f/i;
 		float endP = Mathf.Min(Mathf.FloorToInt(t*i),i-1);
-		float startDis = dotex * endP;
-		float endDis = dotex * (endP + 1f);
+		float startDis = sectionSize * endP;
+		float endDis = sectionSize * (endP + 1f);
 		float distD = t - startDis;
-		float obdcta = Mathf.Lerp(0f,1f,distD / (endDis - startDis));
+		float sectionPart = Mathf.Lerp(0f,1f,distD / (endDis - startDis));
 
 
 
-		float tmpdelka = Vector3.Distance(crs.pts[start],crs.pts[start+1]) * obdcta;
+		float tmpdelka = Vector3.Distance(crs.pts[start],crs.pts[start+1]) * sectionPart;
 		for(int g = start - 1; g > 0; g--) {
 			tmpdelka += Vector3.Distance(crs.pts[g],crs.pts[g+1]);
 		}

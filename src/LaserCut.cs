@@ -256,11 +256,11 @@ void FixedUpdate(){
 
     			for(int i = 0; i < vertexCount; i++){ 
 					//Calculating X and Y Point for Mesh Curve
-					float is01 = ((float)i/pointCount) * Mathf.PI * 2;
+					float pointAngle = ((float)i/pointCount) * Mathf.PI * 2;
 
 					line2D.SetPosition(i, new Vector3(
-										Mathf.Cos(is01) * cutRadius, 
-										Mathf.Sin(is01) * cutRadius, 
+										Mathf.Cos(pointAngle) * cutRadius, 
+										Mathf.Sin(pointAngle) * cutRadius, 
 										0)); 
     			}
 

@@ -20,19 +20,19 @@ void fcExucuteFunctions(){
 
 			for (int u = 0; u < pointCount[i]; u++) {
 
-				float is01 = ((float)u/pointCount[i]) * Mathf.PI * 2;
+				float pointAngle = ((float)u/pointCount[i]) * Mathf.PI * 2;
     					//Calculating X and Y Point for Mesh Curve
 					lines[i].SetPosition(u, new Vector3(
-							  					Mathf.Cos(is01) * lRadius[i], 
-				 								Mathf.Sin(is01) * lRadius[i], 
+							  					Mathf.Cos(pointAngle) * lRadius[i], 
+				 								Mathf.Sin(pointAngle) * lRadius[i], 
 							  					0)); 
 
 							float segmentCount = 0.25f; 
 							
-							float is01U = ((float)u/pointCount[i]) % segmentCount;
+							float segmentU = ((float)u/pointCount[i]) % segmentCount;
 							
 							
-							float uv = is01U/segmentCount;
+							float uv = segmentU/segmentCount;
 							
 							float uvSpeed = 1-Mathf.Abs(1-uv * 2);
 							lines[i].setUVs(u, new Vector2(uvSpeed, 0), new Vector2(uvSpeed, 1));

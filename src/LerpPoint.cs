@@ -52,17 +52,17 @@ public class LerpPoint : MonoBehaviour {
 		endTime = _endTime;
 
 		if (randomPart) {
-			float angleOnCricle = 0.3f;
+			float pathPart = 0.3f;
 			// part lies in 0.3..0.7, so part plus or minus 0.3 stays within 0..1 and the path is
 			// always 0.3 of the segment long.
-			float part = angleOnCricle + (Random.value * (1 - angleOnCricle * 2));
+			float part = pathPart + (Random.value * (1 - pathPart * 2));
 			
 			positionA = Vector3.Lerp (pointA.position, pointB.position, part);
 			
 			if(Random.value > 0.5f || !randomDirection){
-				positionB = Vector3.Lerp (pointA.position, pointB.position, part + angleOnCricle);
+				positionB = Vector3.Lerp (pointA.position, pointB.position, part + pathPart);
 			} else {
-				positionB = Vector3.Lerp (pointA.position, pointB.position, part - angleOnCricle);
+				positionB = Vector3.Lerp (pointA.position, pointB.position, part - pathPart);
 			}
 
 

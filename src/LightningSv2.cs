@@ -273,17 +273,17 @@ public class LightningSv2 : MonoBehaviour
 
 	public void setStartBursts(Transform p_effects, Vector3 direction){
 		// Start bursts replace any existing particle list; setBursts appends instead.
-		Transform inst_part_1 = (Transform) Instantiate(p_effects, transform.position+direction*0.1f, Quaternion.identity);
-		particles = inst_part_1.GetComponentsInChildren<ParticleSystem>();
+		Transform startBurst = (Transform) Instantiate(p_effects, transform.position+direction*0.1f, Quaternion.identity);
+		particles = startBurst.GetComponentsInChildren<ParticleSystem>();
 	}
 	
 	public void setBursts(Transform p_effects){
-		Transform inst_part_1 = (Transform) Instantiate(p_effects, endPoint.position, Quaternion.identity);
-		particles = DynamicArray.AddArrayToArray<ParticleSystem>(particles, inst_part_1.GetComponentsInChildren<ParticleSystem>());
+		Transform burst = (Transform) Instantiate(p_effects, endPoint.position, Quaternion.identity);
+		particles = DynamicArray.AddArrayToArray<ParticleSystem>(particles, burst.GetComponentsInChildren<ParticleSystem>());
 
 		// Bursts are parented to endPoint so they move with the end of the bolt.
-		inst_part_1.parent=endPoint.transform;
-		inst_part_1.localPosition=Vector3.zero;
+		burst.parent=endPoint.transform;
+		burst.localPosition=Vector3.zero;
 
 	}
 
@@ -308,17 +308,17 @@ public class LightningSv2 : MonoBehaviour
 			return;
 		}
 
-		Transform inst_part_1 = (Transform) Instantiate(l_prefab, transform.position, Quaternion.identity);
-		inst_part_1.parent=transform;
-		m_lightNear = inst_part_1.GetComponent<FireLight>();
+		Transform lightNear = (Transform) Instantiate(l_prefab, transform.position, Quaternion.identity);
+		lightNear.parent=transform;
+		m_lightNear = lightNear.GetComponent<FireLight>();
 
 		if(l_count==1){
 			return;
 		}
 
-		Transform inst_part_2 = (Transform) Instantiate(l_prefab, transform.position, Quaternion.identity);
-		inst_part_2.parent=transform;
-		m_lightFar=inst_part_2.GetComponent<FireLight>();
+		Transform lightFar = (Transform) Instantiate(l_prefab, transform.position, Quaternion.identity);
+		lightFar.parent=transform;
+		m_lightFar=lightFar.GetComponent<FireLight>();
 		
 		enableLights();
 	}

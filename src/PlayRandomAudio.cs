@@ -22,9 +22,9 @@ public void playRandomAudioNow(){
 	
 	// The int overload of Random.Range excludes the top value, so every index is valid; an empty
 	// a_clips array throws.
-	int clipCount = Mathf.RoundToInt(Random.Range(0, a_clips.Length));
+	int clipID = Mathf.RoundToInt(Random.Range(0, a_clips.Length));
 
-	a_source.clip = a_clips[clipCount];
+	a_source.clip = a_clips[clipID];
 
 	a_source.Play();
 }

@@ -107,16 +107,16 @@ public class SecondaryLightning : MonoBehaviour {
 			if(points[selectionsArray[i]].startTime!=-1){
 				continue;
 			}
-			bool allLocked = false;
-			// Despite its name, allLocked is true when at least one bolt is free; with none free
-			// the whole call returns early.
+			bool anyShockFree = false;
+			// anyShockFree is true when at least one bolt is free; with none free the whole call
+			// returns early.
 			for(int p=0; p<shocks.Length; ++p){
 				if(!shocks[p].gameObject.activeInHierarchy){
-					allLocked=true;
+					anyShockFree=true;
 				}
 			}
 			
-			if(!allLocked){
+			if(!anyShockFree){
 				return;
 			}
 			
