@@ -75,9 +75,9 @@ public class PanelCodeInput : MonoBehaviour
                     btnsAdd[n].turnOffAdd();
             }
 
-            for(int eves = 0; eves < onCodeCorrectT.Length; eves++)
+            for(int i = 0; i < onCodeCorrectT.Length; i++)
             {
-                onCodeCorrectT[eves].SendMessage("fcExucuteFunctions",SendMessageOptions.DontRequireReceiver);
+                onCodeCorrectT[i].SendMessage("fcExucuteFunctions",SendMessageOptions.DontRequireReceiver);
             }
             btnApply.gameObject.SetActive(false);
 

@@ -6,12 +6,12 @@ public class ScreenScript : MonoBehaviour {
 	public static int screenHeight;
 
 	public static float dpi;
-	static float dpi2;
+	static float defaultDpi;
 
 
 	void Awake()
 	{		
-		dpi2 = 306;
+		defaultDpi = 306;
 		screenWidth = Screen.width;
 		screenHeight = Screen.height;
 		
@@ -27,7 +27,7 @@ public class ScreenScript : MonoBehaviour {
 		// Screen.dpi returns 0 when unknown; 306 is used instead.
 		if (dpi == 0)
 		{
-			dpi = dpi2;
+			dpi = defaultDpi;
 		}
 	}
 }

@@ -96,12 +96,12 @@ public class TriggerColliderAddForce : MonoBehaviour {
             {
                 pushy = transform.up;
                 direction = transform.TransformDirection(Vector3.up);
-                int directionX = 1;
+                int directionY = 1;
                 if (Vector3.Dot(direction, pushDirection) < 0)
                 {
-                    directionX = -1;
+                    directionY = -1;
                 }
-                pushy *= directionX;
+                pushy *= directionY;
             }
 
 
@@ -109,12 +109,12 @@ public class TriggerColliderAddForce : MonoBehaviour {
             {
                 pushz = transform.forward;
                 direction = transform.TransformDirection(Vector3.forward);
-                int directionX = 1;
+                int directionZ = 1;
                 if (Vector3.Dot(direction, pushDirection) < 0)
                 {
-                    directionX = -1;
+                    directionZ = -1;
                 }
-                pushz *= directionX;
+                pushz *= directionZ;
             }
             
         }
