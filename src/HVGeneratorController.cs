@@ -3,12 +3,9 @@ using UnityEngine;
 
 
 /// <summary>
-/// This class holds no behaviour; the constructor is empty.
+/// This class holds no behaviour.
 /// </summary>
 public class HVGeneratorController : MonoBehaviour
 {
-	public HVGeneratorController ()
-	{
-	}
 	
 }	

@@ -6,9 +6,6 @@ using UnityEngine;
 /// </summary>
 public class restart : MonoBehaviour
 {
-	public restart ()
-	{
-	}
 	
 	void OnGUI()
 	{
