@@ -221,7 +221,7 @@ public class EffectTests : HostTest
         }
         else
         {
-            // A socket the player puts the fuse on, as job 28 places an item.
+            // A socket the player puts the fuse on, as any item is placed on its spot.
             slot.transform.localPosition = new Vector3(x, 1.99f, 1.5f);
             slot.destinationPlaceIsInteractive = 1;
             slot.objectFromInventoryForPlace = new[] { PlayerTests.Item(parent, "fuse", x).transform };
