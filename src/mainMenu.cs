@@ -627,7 +627,7 @@ public class mainMenu : MonoBehaviour
         // This maps a button index onto 0..1 across the list. For example, with 20 buttons, index
         // 19 gives 1.0 and index 0 gives 0. If loadButtons holds exactly one element, this divides
         // by zero.
-        indexLoadScrollBarValue = (_index * 1.0f) / (loadButtons.Length - 1) * 1.0f;
+        indexLoadScrollBarValue = (_index * 1.0f) / (loadButtons.Length - 1);
 
         // loadButtonMoving blocks a second scroll jump until 0.1 s has passed. Only indices 4, 8,
         // 12 and 16 move the scrollbar, to fixed positions.
@@ -1828,8 +1828,6 @@ public class mainMenu : MonoBehaviour
 
     void fcGetScreenIndex()
     {
-        int savedScreenResolution = 0;
-        savedScreenResolution = PlayerPrefs.GetInt("savedScreenResolutionData", 0);
         // This matches on width alone and takes the first hit, so when several heights share a
         // width, the lowest index found wins. If nothing matches, screenResolutionIndex keeps the
         // value loaded from PlayerPrefs.
