@@ -64,8 +64,8 @@ public class ElectricLine : MonoBehaviour {
 		
 		// The int overload of Random.Range excludes the maximum, so the index stays in range; an
 		// empty array throws.
-		int num = Mathf.RoundToInt(Random.Range (0, glowTextures.Length));
-		lineGlow.material.mainTexture = glowTextures [num];
+		int glowID = Mathf.RoundToInt(Random.Range (0, glowTextures.Length));
+		lineGlow.material.mainTexture = glowTextures [glowID];
 		float rand = Random.Range (minGlowSize, maxGlowSize);
 		lineGlow.SetWidth (rand, rand);
  
